@@ -1,0 +1,11 @@
+using BriraLio.Data.Database.Local.Entities;
+using Microsoft.EntityFrameworkCore;
+using static BriraLio.Helper.DatabaseHelper;
+
+namespace BriraLio.Data.Database.Local.DAO
+{
+    /// <summary>
+    /// Adds no members of its own and inherits every operation from the base class.
+    /// </summary>
+    public sealed class TokenDAO: BaseDAO<Token>, ITokenDAO { public TokenDAO(string databasePath): base(databasePath){} }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Responses = BriraLio.Data.API.BriraLioAPI.Responses;
+using Entities = BriraLio.Data.Database.Local.Entities;
+
+namespace BriraLio.Domain.Mappers
+{
+    public sealed class LoginFieldMapper
+    {
+
+        public static Entities.LogonField
+            Map(Responses.ConfigResponse.LogonField LogonField)
+        {
+            Entities.LogonField logonField = new Entities.LogonField();
+            // Enum.Parse is case-sensitive and throws on a name not in Names, failing the whole
+            // list when enumerated.
+            logonField.Name = (Data.Database.Local.Enums.Names)Enum.Parse(typeof(Data.Database.Local.Enums.Names), LogonField.Name);
+            return logonField;
+
+        }
+
+        public static IEnumerable<Entities.LogonField>
+            Map(IEnumerable<Responses.ConfigResponse.LogonField> LogonFields)
+        {
+            // Null or empty gives an empty list; otherwise parsing is deferred until enumeration.
+            if (LogonFields == null || LogonFields.Count() < 1) return new List<Entities.LogonField>(0);
+            return LogonFields.Select<Responses.ConfigResponse.LogonField, Entities.LogonField>(LogonField => Map(LogonField));
+        }
+    }
+}

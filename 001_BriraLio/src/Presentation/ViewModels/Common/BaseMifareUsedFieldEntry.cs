@@ -1,0 +1,41 @@
+using System.ComponentModel.DataAnnotations;
+using Microsoft.AppCenter.Crashes;
+using BriraLio.Presentation.ViewModels.Common;
+using Newtonsoft.Json;
+using static BriraLio.Domain.Configurations.Messages.Models.Configuration;
+using Xamarin.Essentials;
+using BriraLio.Infrastructure;
+using static BriraLio.Domain.Configurations.Messages.Enums.IconType;
+using static BriraLio.Domain.Configurations.Messages.Enums.MessageCode;
+using BriraLio.Domain.Handlers.NFC;
+using Refit;
+using System.Net.Http;
+using BriraLio.Domain.Exceptions;
+using Microsoft.AppCenter.Analytics;
+
+namespace BriraLio.Presentation.ViewModels.Common
+{
+    /// <summary>
+    /// Field entry that reports a bool flag as a number.
+    /// </summary>
+    public sealed class BaseMifareUsedFieldEntry : Presentation.Views.Common.IFieldEntry
+	{
+		private readonly bool mifareUsed;
+
+		public string FieldName { get; set; }
+
+        /// <summary>
+        /// Sent as 1 or 0, not true or false.
+        /// </summary>
+        public object FieldValue => this.mifareUsed ? 1 : 0;
+
+		/// <summary>
+		/// FieldName defaults to "MifareUsed" and can be replaced later through the setter.
+		/// </summary>
+		public BaseMifareUsedFieldEntry(bool mifareUsed, string fieldName = "MifareUsed")
+		{
+			this.FieldName = fieldName;
+			this.mifareUsed = mifareUsed;
+		}
+    }
+}
