@@ -162,7 +162,7 @@ namespace BriraLio
             // are ignored.
             try
             {
-                var updateUserUseCase = new UseCaseFactory().UpdateUserUseCase();
+                var updateUserUseCase = new UseCaseFactory().UpdateUserUseCase(null);
                 await updateUserUseCase.Use();
             }
             catch(Exception)
@@ -171,7 +171,7 @@ namespace BriraLio
 
             try 
             {
-                UpdateMessageUseCase updateMessagesUseCase = new UseCaseFactory().UpdateMessagesUseCase();
+                var updateMessagesUseCase = new UseCaseFactory().UpdateMessagesUseCase();
                 // ContinueWith runs on any outcome, so the refresh message is sent even when the
                 // message update faults.
                 await updateMessagesUseCase.Use().ContinueWith(async t =>

@@ -10,7 +10,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using BriraLio.Data.API.BriraLioAPI.Args.LoginUserArgs;
+using static BriraLio.Data.API.BriraLioAPI.Args.LoginUserArgs;
 using System.Net.Http.Headers;
 
 namespace BriraLio.Data.API.BriraLioAPI
@@ -137,11 +137,12 @@ namespace BriraLio.Data.API.BriraLioAPI
         }
 
         /// <summary>
-        /// The logging handler is not wired in here; the Refit client uses its default handler.
+        /// The logging handler is not wired in here; the Refit client uses its default handler. The
+        /// responses carry Newtonsoft names, converters and date formats, so Newtonsoft reads them.
         /// </summary>
         public BriraLioAPI(string briraLioServerAddress)
         {
-            briraLioEndpoint = RestService.For<IBriraLioEndpoint>(briraLioServerAddress);
+            briraLioEndpoint = RestService.For<IBriraLioEndpoint>(briraLioServerAddress, new RefitSettings(new NewtonsoftJsonContentSerializer()));
         }
 
         public Task<ConfigResponse> GetConfiguration()

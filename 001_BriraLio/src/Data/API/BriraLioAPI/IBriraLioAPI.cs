@@ -1,4 +1,4 @@
-using BriraLio.Data.API.BriraLioAPI.Args.LoginUserArgs;
+using static BriraLio.Data.API.BriraLioAPI.Args.LoginUserArgs;
 using BriraLio.Data.API.BriraLioAPI.Args;
 using BriraLio.Data.API.BriraLioAPI.Responses;
 using System.Net.Http;

@@ -77,6 +77,15 @@ namespace BriraLio.Data.Database.Local
             base.OnConfiguring(optionsBuilder);
         }
 
+        /// <summary>
+        /// A message type is always read with its form fields, since each call has its own context
+        /// and nothing can load them later.
+        /// </summary>
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<MessageType>().Navigation(messageType => messageType.FormFields).AutoInclude();
+        }
+
         private void RepairOldVersion()
         {
             if (Database.CanConnect())
@@ -87,9 +96,9 @@ namespace BriraLio.Data.Database.Local
 
                 try
                 {
-                    // The table check goes through a temp table because ExecuteSqlCommand returns
+                    // The table check goes through a temp table because ExecuteSqlRaw returns
                     // only the number of affected rows, not query results.
-                    Database.ExecuteSqlCommand(@"
+                    Database.ExecuteSqlRaw(@"
                         CREATE TABLE IF NOT EXISTS ""__tmpUsersExists"" (
                             ""Count"" INT
                         );
@@ -100,11 +109,11 @@ namespace BriraLio.Data.Database.Local
 
                     // The no-op UPDATE touches the row only when the Users table exists, so an
                     // affected-row count above zero means the table is there.
-                    exists = Database.ExecuteSqlCommand(@"
+                    exists = Database.ExecuteSqlRaw(@"
                         UPDATE ""__tmpUsersExists"" SET ""Count"" = ""Count"" WHERE ""Count"" > 0;
                         ") > 0;
 
-                    Database.ExecuteSqlCommand(@"
+                    Database.ExecuteSqlRaw(@"
                         DROP TABLE ""__tmpUsersExists"";        
                     ");
                 }
@@ -118,7 +127,7 @@ namespace BriraLio.Data.Database.Local
                 {
                     try
                     {
-                        Database.ExecuteSqlCommand(@"
+                        Database.ExecuteSqlRaw(@"
                         CREATE TABLE IF NOT EXISTS ""__EFMigrationsHistory"" (
                             ""MigrationId"" TEXT NOT NULL CONSTRAINT ""PK___EFMigrationsHistory"" PRIMARY KEY,
                             ""ProductVersion"" TEXT NOT NULL

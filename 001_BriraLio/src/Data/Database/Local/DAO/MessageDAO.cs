@@ -99,7 +99,7 @@ namespace BriraLio.Data.Database.Local.DAO
             try
             {
                 recordsToDelete = await databaseContext.Messages
-                    .Where(message => DateTime.Compare(message.DateSent.GetValueOrDefault(lastLeaveDate), lastLeaveDate) <= 0)
+                    .Where(message => DateTime.Compare(message.DateSent ?? lastLeaveDate, lastLeaveDate) <= 0)
                     .ToListAsync();
 
                 foreach (var messageToDelete in recordsToDelete)

@@ -1,6 +1,5 @@
 using BriraLio.Data.Database.Local.Entities;
 using Microsoft.EntityFrameworkCore;
-using static BriraLio.Helper.DatabaseHelper;
 
 namespace BriraLio.Data.Database.Local.DAO
 {

@@ -1,0 +1,8 @@
+using BriraLio.Data.Database.Local.Entities;
+
+namespace BriraLio.Data.Database.Local.DAO
+{
+    public interface ICardDAO : IDAO<Card>
+    {
+    }
+}
