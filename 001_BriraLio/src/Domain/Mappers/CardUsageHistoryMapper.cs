@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using BriraLio.Data.API.BriraLioAPI.Responses.CardUsageHistoryResponse;
+using static BriraLio.Data.API.BriraLioAPI.Responses.CardUsageHistoryResponse;
 using Entities = BriraLio.Data.Database.Local.Entities;
 using CardUsageHistoryModel = BriraLio.Domain.Models.CardUsageHistory;
 

@@ -1,5 +1,4 @@
 using BriraLio.Data.API.BriraLioAPI;
-using BriraLio.Data.API.BriraLioAPI.Requests;
 using BriraLio.Data.API.BriraLioAPI.Responses;
 using BriraLio.Data.Base;
 using BriraLio.Data.Configurations.Card;
@@ -66,8 +65,9 @@ namespace BriraLio.Domain.Repositories
 
         public Repository<BriraLioAPI> GetBriraLioAPIRepository()
         {
-            // A new repository on each call; nothing is cached.
-            return new MelsariaMobilrAppRepository(MELSARIA_MOBILLE_APP_SERVER);
+            // A new repository on each call; nothing is cached. BRIRALIO_SERVER, when set, points
+            // the app at another server.
+            return new MelsariaMobilrAppRepository(System.Environment.GetEnvironmentVariable("BRIRALIO_SERVER") ?? MELSARIA_MOBILLE_APP_SERVER);
         }
 
         /// <summary>

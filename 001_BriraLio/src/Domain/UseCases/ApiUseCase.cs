@@ -33,7 +33,7 @@ namespace BriraLio.Domain.UseCases
         /// </summary>
         public Task<TokenResponse> GetToken() {
             return Task.Run(() => this.repository.GetResource().LoginUser(new LoginUserArgs(null,null,"00000000000",null,
-                null,null,new long?(572295706L),
+                null,null,572295706L,
 
                 false)));
         }

@@ -1,6 +1,6 @@
 using BriraLio.Data.API.BriraLioAPI;
 using BriraLio.Data.API.BriraLioAPI.Args;
-using BriraLio.Data.API.BriraLioAPI.Args.LoginUserArgs;
+using static BriraLio.Data.API.BriraLioAPI.Args.LoginUserArgs;
 using BriraLio.Data.API.BriraLioAPI.Builders;
 using BriraLio.Data.API.BriraLioAPI.Responses;
 using BriraLio.Data.Base;
@@ -145,7 +145,7 @@ namespace BriraLio.Domain.UseCases
                         Application.Current.MainPage.DisplayAlert("Błąd", "Twoja karta nie jest ważna lub została zablokowana.\nSkontaktuj się z urzędem w celu przedłużenia ważności karty lub wyjaśnienia sytuacji.\nZostaniesz wylogowany.", "Zamknij").ContinueWith((Task t) =>
                         {
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
-                        }).RunSynchronously();
+                        });
                     }
                     else
                     {

@@ -1,7 +1,6 @@
 using BriraLio.Data.Database.Local.Entities;
 using BriraLio.Domain.Models;
 using BriraLio.Domain.UseCases;
-using BriraLio.Presentation.Utils.Extensions;
 using BriraLio.Presentation.ViewModels.Base;
 using Microsoft.AppCenter.Crashes;
 using Refit;

@@ -84,5 +84,9 @@ namespace BriraLio.Presentation.ViewModels
 
             OnPropertyChanged(nameof(CardHistoryUsages));
         }
+
+        public interface ICardUsageHistoryCallback : IBaseCallback, IDialogable
+        {
+        }
     }
 }

@@ -1,6 +1,4 @@
 using BriraLio.Data.Database.Local.Entities;
-using BriraLio.Data.Exceptions;
-using BriraLio.Domain.Exceptions;
 using BriraLio.Domain.Models;
 using BriraLio.Domain.UseCases;
 using BriraLio.Presentation.ViewModels.Base;

@@ -8,5 +8,9 @@ namespace BriraLio.Presentation.ViewModels
         /// Has no state of its own; only passes the callbacks to the base class.
         /// </summary>
         public HomeViewModel(IHomeCallback callbackListener) : base(callbackListener) { }
+
+        public interface IHomeCallback : IBaseCallback
+        {
+        }
     }
 }

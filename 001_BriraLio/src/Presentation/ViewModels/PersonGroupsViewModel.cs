@@ -1,5 +1,3 @@
-using BriraLio.Data.Exceptions;
-using BriraLio.Domain.Exceptions;
 using BriraLio.Domain.Models;
 using BriraLio.Domain.UseCases;
 using BriraLio.Presentation.ViewModels.Base;
@@ -153,6 +151,10 @@ namespace BriraLio.Presentation.ViewModels
         {
             // True when at least one item's IsMember differs from the value it had when loaded.
             return await Task.FromResult((this.ActivePersonGroups.Where(c => !(c.IsMember == c.IsMemberLoadedValue)).Count()) > 0);
+        }
+
+        public interface IPersonGroupsCallback : IBaseCallback, IDialogable
+        {
         }
     }
 }

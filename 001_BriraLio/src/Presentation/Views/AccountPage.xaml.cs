@@ -1,4 +1,3 @@
-using BriraLio.Data.WebServices;
 using System;
 
 using Xamarin.Forms;

@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using System.Net.NetworkInformation;
 using BriraLio.Domain.Services;
-using BriraLio.Infrastructure.Helpers;
 using BriraLio.Presentation.ViewModels;
 using BriraLio.Presentation.ViewModels.Base;
-using BriraLio.Presentation.Views.Popups;
 using Plugin.FirebasePushNotification;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -101,7 +99,7 @@ namespace BriraLio.Presentation.Views
 				// must exist as application resources.
 				if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.UWP)
 				{
-					await Navigation.PushModalAsync(new NavigationPage(new WebViewPage(url, MyAccountMenuItem.Text))
+					await Navigation.PushModalAsync(new NavigationPage(new WebViewPage(url, MyAccountMenuItem.Text, null))
 					{
 						BarBackgroundColor = (Color)Application.Current.Resources["ButtonBackgroundColor"],
 						BarTextColor =(Color) Application.Current.Resources["ButtonTextColor"]
@@ -109,7 +107,7 @@ namespace BriraLio.Presentation.Views
 				}
 				else
 				{
-					await Navigation.PushAsync(new WebViewPage(url, MyAccountMenuItem.Text));
+					await Navigation.PushAsync(new WebViewPage(url, MyAccountMenuItem.Text, null));
 				}
 
 				Shell.Current.FlyoutIsPresented = false;

@@ -2,15 +2,9 @@ using System.ComponentModel.DataAnnotations;
 using Microsoft.AppCenter.Crashes;
 using BriraLio.Presentation.ViewModels.Common;
 using Newtonsoft.Json;
-using static BriraLio.Domain.Configurations.Messages.Models.Configuration;
 using Xamarin.Essentials;
-using BriraLio.Infrastructure;
-using static BriraLio.Domain.Configurations.Messages.Enums.IconType;
-using static BriraLio.Domain.Configurations.Messages.Enums.MessageCode;
-using BriraLio.Domain.Handlers.NFC;
 using Refit;
 using System.Net.Http;
-using BriraLio.Domain.Exceptions;
 using Microsoft.AppCenter.Analytics;
 
 namespace BriraLio.Presentation.ViewModels.Common

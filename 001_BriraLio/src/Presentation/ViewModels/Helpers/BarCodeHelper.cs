@@ -5,8 +5,6 @@ using Xamarin.Forms;
 using Microsoft.AppCenter.Crashes;
 using System.IO;
 using ZXing;
-using BriraLio.Infrastructure;
-
 namespace BriraLio.Presentation.ViewModels.Helpers
 {
 	public sealed class BarCodeHelper

@@ -1,7 +1,6 @@
 using System;
 using BriraLio.Data.Database.Local.Entities;
 using BriraLio.Domain.UseCases;
-using BriraLio.Lang;
 using BriraLio.Presentation.ViewModels.Base;
 using BriraLio.Presentation.ViewModels.Helpers;
 using Microsoft.AppCenter.Crashes;

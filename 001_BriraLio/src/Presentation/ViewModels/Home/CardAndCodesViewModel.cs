@@ -13,5 +13,9 @@ namespace BriraLio.Presentation.ViewModels.Home
         public CardAndCodesViewModel(ICardAndCodesCallback callbackListener) : base(callbackListener)
         {
         }
+
+        public interface ICardAndCodesCallback : IBaseCallback
+        {
+        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BriraLio.Data.Database.Local.Entities;
 using BriraLio.Domain.UseCases;
-using BriraLio.Lang;
 using BriraLio.Presentation.ViewModels.Base;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;

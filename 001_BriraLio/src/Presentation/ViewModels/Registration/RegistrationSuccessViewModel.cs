@@ -11,5 +11,9 @@ namespace BriraLio.Presentation.ViewModels.Registration
         {
         }
 
+
+        public interface IRegistrationSuccessCallback : IBaseCallback
+        {
+        }
     }
 }

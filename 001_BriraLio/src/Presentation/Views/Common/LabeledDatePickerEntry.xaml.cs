@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace BriraLio.Presentation.Views.Common
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Presentation\\Views\\Common\\LabeledDatePickerEntry.xaml")]
     public partial class LabeledDatePickerEntry : ContentView, IFieldEntry
     {
         /// <summary>

@@ -1,9 +1,7 @@
 using BriraLio.Domain.Services;
 using BriraLio.Presentation.ViewModels.Base;
-using BriraLio.Presentation.ViewModels.Functions;
 using BriraLio.Presentation.ViewModels.Home;
 using BriraLio.Presentation.Views.Base;
-using BriraLio.Presentation.Views.Functions;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;

@@ -1,5 +1,4 @@
 using BriraLio.Data;
-using BriraLio.Domain.DAO;
 using BriraLio.Domain.Services;
 using BriraLio.Presentation.ViewModels.Home;
 using BriraLio.Presentation.Views.Common;
@@ -9,7 +8,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BriraLio.Presentation.Views.Input;
 using BriraLio.Presentation.ViewModels.Base;
 
 namespace BriraLio.Presentation.Views.Home

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using static BriraLio.Data.Database.Local.Enums;
+using BriraLio.Data.Database.Local.Enums;
 
 namespace BriraLio.Presentation.Views.Registration
 {
@@ -22,11 +22,11 @@ namespace BriraLio.Presentation.Views.Registration
             InitializeComponent();
 
             NavigationPage.SetHasNavigationBar(this, showNavigationBar);
-            // The same flag that hides the navigation bar is passed on as showBackButton, so the
-            // view model never offers a back button when the bar is hidden.
+            // The same flag that shows the navigation bar is passed on as nfcSupportedByPhone, which
+            // picks the page description.
             BindingContext = viewModel = new ManualCardRegistrationViewModel(
-                manualCardRegistrationCallback: this
-                , showBackButton: showNavigationBar);
+                callbackListener: this
+                , nfcSupportedByPhone: showNavigationBar);
         }
 
         /// <summary>

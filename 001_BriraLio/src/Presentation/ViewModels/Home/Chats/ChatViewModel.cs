@@ -7,6 +7,8 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using BriraLio.Data.Database.Local.Entities;
 using BriraLio.Domain.Models;
+using Message = BriraLio.Domain.Models.Message;
+using MessageType = BriraLio.Domain.Models.MessageType;
 using BriraLio.Domain.UseCases;
 using BriraLio.Presentation.ViewModels.Base;
 using BriraLio.Presentation.Views.Home;
@@ -156,7 +158,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
             if (storageReadPermission == PermissionStatus.Granted && storageWrittePermission == PermissionStatus.Granted && cameraPermission == PermissionStatus.Granted && loggedUserId.HasValue)
             {
                 await RunOnceOnNewThread(
-                    runOnNewThreadCallback: async () =>
+                    action: async () =>
                     {
                         // On iOS the camera is started from the main thread, and the scroll after
                         // it is posted back to the main thread as well.
@@ -181,8 +183,8 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                             });
                         }
                     },
-                    runOnNewThreadExceptionCallback: async (exception) => { },
-                    runCallbackFinallyOnMainThread: async () =>
+                    exceptionAction: async (exception) => { },
+                    finallyAction: async () =>
                     {
                         // This clears any typed text as well, even though only a photo was sent.
                         Message = "";
@@ -343,7 +345,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
             // never reach an uninitialized plugin.
             await CrossMedia.Current.Initialize();
             await RunOnceOnNewThread(
-                runOnNewThreadCallback: async () =>
+                action: async () =>
                 {
                     User loggedUser = await new UseCaseFactory().GetCurrentLoginUserUseCase().Use();
                     if (loggedUser != null)
@@ -354,8 +356,8 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                         await LoadMessages(loggedUserId.Value);
                     }
                 },
-                runOnNewThreadExceptionCallback: async (exception) => { },
-                runCallbackFinallyOnMainThread: async () =>
+                exceptionAction: async (exception) => { },
+                finallyAction: async () =>
                 {
                     await ScrollListDown();
                 }

@@ -1,6 +1,5 @@
 using System;
 using BriraLio.Domain.Models;
-using BriraLio.Infrastructure.Helpers.Chats.RefreshMessages;
 using BriraLio.Presentation.ViewModels.Home.Chats;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
