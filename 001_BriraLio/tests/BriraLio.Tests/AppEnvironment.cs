@@ -25,6 +25,7 @@ namespace BriraLio.Tests
             Environment.SetEnvironmentVariable("BRIRALIO_DATA", DataFolder);
             Server = CardServer.StartAsync().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("BRIRALIO_SERVER", CardServer.AddressOf(Server) + CardServer.API_PATH);
+            BriraLio.Host.FormsSetup.Init();
             RepositoryFactory.Init(Path.Combine(DataFolder, "briralio.db"), "Configurations\\image_configutation.json");
         }
     }

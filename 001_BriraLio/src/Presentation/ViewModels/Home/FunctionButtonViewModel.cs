@@ -49,12 +49,12 @@ namespace BriraLio.Presentation.ViewModels.Home
         }
 
         /// <summary>
-        /// Reads the buttons of this parent; the chats button carries the sum of the unread
-        /// counters that UpdateMessagesUseCase keeps per message type.
+        /// Reads the buttons of this parent off the main thread; the chats button carries the sum
+        /// of the unread counters that UpdateMessagesUseCase keeps per message type.
         /// </summary>
         public async void LoadFunctionButtons()
         {
-            try
+            await RunOnceOnNewThread(async () =>
             {
                 var useCaseFactory = new UseCaseFactory();
                 var buttons = FunctionButtonMapper.Map(await useCaseFactory.InitializeFunctionButtonsUseCase().Use())
@@ -70,13 +70,10 @@ namespace BriraLio.Presentation.ViewModels.Home
                     var unread = messageTypes.Sum(messageType => Preferences.Get(Convert.ToString(messageType.Id) + "|" + Convert.ToString(loggedUser.Id), 0));
                     chatsButton.NewMessagesCountText = unread > 0 ? Convert.ToString(unread) : null;
                 }
-
-                FunctionButtons = buttons;
-            }
-            catch (Exception exception)
-            {
-                Crashes.TrackError(exception);
-            }
+                return buttons;
+            },
+            async buttons => FunctionButtons = buttons,
+            async exception => Crashes.TrackError(exception));
         }
 
         private void OnFunctionButtonTapped(FunctionButton functionButton)
