@@ -20,6 +20,7 @@ namespace BriraLio.Tests
         {
             _ = AppEnvironment.Instance;
             await new UseCaseFactory().ClearDatabaseUseCase(true).Use();
+            await new UseCaseFactory().GetInitializeApplicationDataUseCase().Use();
             await new UseCaseFactory().LoginUserUseCase(AnnaForm(), null).Use();
             return await new UseCaseFactory().GetCurrentLoginUserUseCase().Use();
         }
@@ -32,6 +33,40 @@ namespace BriraLio.Tests
             Assert.Equal("000123", user.Card.CardNumber);
             Assert.False(string.IsNullOrEmpty(user.Token.Value));
             Assert.NotEmpty(await RepositoryOf().GetMessageDAO().QueryAsync(message => message.UserId == user.Id && message.SentByGov));
+        }
+
+        [Fact]
+        public async Task SecondSyncAddsOnlyNewMessagesAndCountsUnreadOnes()
+        {
+            var user = await LoginAnnaByForm();
+            var messages = RepositoryOf().GetMessageDAO();
+            var before = (await messages.GetAllAsync()).Count();
+            var unreadKey = "4|" + user.Id;
+            var unreadBefore = Preferences.Get(unreadKey, 0);
+            Assert.Equal((await messages.QueryAsync(message => message.MessageType == 4 && message.SentByGov && message.DateRead == null)).Count(), unreadBefore);
+
+            var api = Domain.Repositories.RepositoryFactory.GetInstance().GetBriraLioAPIRepository().GetResource();
+            await api.SendMessage(new Data.API.BriraLioAPI.Args.SendMessageArgs(user.Token.Value, 4, "Dzień dobry"));
+            await new UseCaseFactory().UpdateMessagesUseCase().Use();
+            await new UseCaseFactory().UpdateMessagesUseCase().Use();
+
+            Assert.Equal(before + 1, (await messages.GetAllAsync()).Count());
+            Assert.Equal(unreadBefore, Preferences.Get(unreadKey, 0));
+        }
+
+        [Fact]
+        public async Task CardImageHasTheUsersTextsOnTheBlankFront()
+        {
+            var user = await LoginAnnaByForm();
+            var front = @"Resources\Images\Card\Front\card_front.jpg";
+
+            using var card = await new UseCaseFactory().CardImageGeneratorUseCase(user, front).Use();
+            using var blank = SkiaSharp.SKBitmap.Decode(typeof(App).Assembly.GetManifestResourceStream(front));
+
+            // The full name, card number and dates stand in the lower left part of the card.
+            var changed = Enumerable.Range(340, 180).Any(y => Enumerable.Range(40, 400).Any(x => card.GetPixel(x, y) != blank.GetPixel(x, y)));
+            Assert.True(changed);
+            Assert.Equal((blank.Width, blank.Height), (card.Width, card.Height));
         }
 
         private static Data.Database.Local.LocalDatabase RepositoryOf() => Domain.Repositories.RepositoryFactory.GetInstance().GetLocalDatabase().GetResource();
