@@ -1,4 +1,4 @@
-using BriraLio.Domain.Repositories;
+using BriraLio.Host;
 using BriraLio.Server;
 using Microsoft.AspNetCore.Builder;
 using System;
@@ -8,8 +8,8 @@ using Xunit;
 namespace BriraLio.Tests
 {
     /// <summary>
-    /// One server stand-in on a free loopback port, a data folder and the app's repositories, as
-    /// the program joins them; shared by the tests of the "App" collection, which run one by one.
+    /// One server stand-in on a free loopback port, a data folder and the app started by the Host as
+    /// the program starts it; shared by the tests of the "App" collection, which run one by one.
     /// </summary>
     public sealed class AppEnvironment
     {
@@ -17,6 +17,7 @@ namespace BriraLio.Tests
 
         public WebApplication Server { get; }
         public string DataFolder { get; }
+        public HostSession Session { get; }
 
         private AppEnvironment()
         {
@@ -25,8 +26,7 @@ namespace BriraLio.Tests
             Environment.SetEnvironmentVariable("BRIRALIO_DATA", DataFolder);
             Server = CardServer.StartAsync().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("BRIRALIO_SERVER", CardServer.AddressOf(Server) + CardServer.API_PATH);
-            BriraLio.Host.FormsSetup.Init();
-            RepositoryFactory.Init(Path.Combine(DataFolder, "briralio.db"), "Configurations\\image_configutation.json");
+            Session = Program.Start();
         }
     }
 
