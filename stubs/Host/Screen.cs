@@ -442,14 +442,14 @@ namespace BriraLio.Host
                 case Label label:
                     Info(LabelText(label));
                     return;
-                case Image image:
+                case Image image when !image.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     Info(image.Source == null ? null : "image: " + SourceName(image.Source));
                     return;
                 case ActivityIndicator indicator:
                     Info(indicator.IsRunning ? "(busy)" : null);
                     return;
                 case View tappable when tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
-                    Add("tap", Texts(tappable), tappable,
+                    Add("tap", tappable is Image tappableImage ? "image: " + SourceName(tappableImage.Source) : Texts(tappable), tappable,
                         () => tappable.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(recognizer => recognizer.SendTapped(tappable)));
                     Nested(tappable.LogicalChildren);
                     return;
