@@ -53,6 +53,21 @@ namespace BriraLio.Tests
         }
 
         [Fact]
+        public async Task TheOnlyStoredUserCountsAsLoggedButOneOfTwoDoesNot()
+        {
+            var database = NewDatabase();
+            var first = NewUser("a");
+            first.IsLogged = false;
+            await database.GetUserDAO().AddAsync(first);
+            Assert.Equal("a", (await database.GetUserDAO().FindLoginUser()).LoginCredential);
+
+            var second = NewUser("b");
+            second.IsLogged = false;
+            await database.GetUserDAO().AddAsync(second);
+            Assert.Null(await database.GetUserDAO().FindLoginUser());
+        }
+
+        [Fact]
         public async Task MessageTypesKeepFormFieldsUntilCleared()
         {
             var database = NewDatabase();
