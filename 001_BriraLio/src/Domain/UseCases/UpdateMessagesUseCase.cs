@@ -27,6 +27,11 @@ namespace BriraLio.Domain.UseCases
             this.localDatabaseRepository = localDatabaseRepository;
         }
 
+        /// <summary>
+        /// The Preferences key of a user's unread counter for one message type.
+        /// </summary>
+        public static string UnreadCounterKey(int messageTypeId, int? userId) => Convert.ToString(messageTypeId) + "|" + Convert.ToString(userId);
+
         public override async Task Use()
         {
             var activeToken = await new UseCaseFactory().TokenRefreshUseCase().Use();
@@ -40,7 +45,7 @@ namespace BriraLio.Domain.UseCases
             var messageResponse = await apiRepository.GetResource().GetMessages(new MessageArgs(activeToken.Value, newestMessage?.Id ?? 0, true));
 
             var messages = MessageMapper.Map(messageResponse?.Messages, loggedUser.Id).ToList();
-            var knownIds = (await messageDAO.GetAllAsync()).Select(message => message.Id).ToList();
+            var knownIds = (await messageDAO.GetAllAsync()).Select(message => message.Id).ToHashSet();
             var newMessages = messages.Where(message => !knownIds.Contains(message.Id)).ToList();
 
             await messageDAO.AddRangeAsync(newMessages);
@@ -48,7 +53,7 @@ namespace BriraLio.Domain.UseCases
 
             foreach (var unread in newMessages.Where(message => message.SentByGov && message.DateRead == null).GroupBy(message => message.MessageType))
             {
-                var key = Convert.ToString(unread.Key) + "|" + Convert.ToString(loggedUser.Id);
+                var key = UnreadCounterKey(unread.Key, loggedUser.Id);
                 Preferences.Set(key, Preferences.Get(key, 0) + unread.Count());
             }
 

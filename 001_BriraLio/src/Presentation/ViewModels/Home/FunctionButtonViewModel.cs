@@ -67,7 +67,7 @@ namespace BriraLio.Presentation.ViewModels.Home
                 if (chatsButton != null && loggedUser != null)
                 {
                     var messageTypes = await useCaseFactory.LoadAllMessageTypesUseCase().Use();
-                    var unread = messageTypes.Sum(messageType => Preferences.Get(Convert.ToString(messageType.Id) + "|" + Convert.ToString(loggedUser.Id), 0));
+                    var unread = messageTypes.Sum(messageType => Preferences.Get(UpdateMessagesUseCase.UnreadCounterKey(messageType.Id, loggedUser.Id), 0));
                     chatsButton.NewMessagesCountText = unread > 0 ? Convert.ToString(unread) : null;
                 }
                 return buttons;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using BriraLio.Domain.Mappers;
 using BriraLio.Domain.Models;
@@ -17,7 +16,6 @@ namespace BriraLio.Presentation.Views.Home.Chats
     public class ChatsMainPage : ContentPage
     {
         private readonly ListView messageTypesList;
-        private List<MessageType> messageTypes = new List<MessageType>(0);
 
         public ChatsMainPage()
         {
@@ -41,10 +39,10 @@ namespace BriraLio.Presentation.Views.Home.Chats
             {
                 var useCaseFactory = new UseCaseFactory();
                 var loggedUser = await useCaseFactory.GetCurrentLoginUserUseCase().Use();
-                messageTypes = MessageTypeMapper.Map(await useCaseFactory.LoadAllMessageTypesUseCase().Use()).ToList();
+                var messageTypes = MessageTypeMapper.Map(await useCaseFactory.LoadAllMessageTypesUseCase().Use()).ToList();
                 foreach (var messageType in messageTypes)
                 {
-                    var unread = Preferences.Get(Convert.ToString(messageType.Id) + "|" + Convert.ToString(loggedUser?.Id), 0);
+                    var unread = Preferences.Get(UpdateMessagesUseCase.UnreadCounterKey(messageType.Id, loggedUser?.Id), 0);
                     messageType.NewMessagesCountText = unread > 0 ? $"Nowe wiadomości: {unread}" : null;
                 }
                 messageTypesList.ItemsSource = messageTypes;
