@@ -1,8 +1,10 @@
 using BriraLio.Host;
+using BriraLio.Presentation.Views;
 using BriraLio.Server;
 using Microsoft.AspNetCore.Builder;
 using System;
 using System.IO;
+using Xamarin.Forms;
 using Xunit;
 
 namespace BriraLio.Tests
@@ -27,6 +29,17 @@ namespace BriraLio.Tests
             Server = CardServer.StartAsync().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("BRIRALIO_SERVER", CardServer.AddressOf(Server) + CardServer.API_PATH);
             Session = Program.Start();
+        }
+
+        /// <summary>
+        /// Shows the splash page again, as a new start of the program does, and returns the screen
+        /// it leads to.
+        /// </summary>
+        public string Restart()
+        {
+            Session.UiThread.Invoke(() => Session.Application.MainPage = new NavigationPage(new SplashPage()));
+            Session.WaitUntilSettled();
+            return Session.Render();
         }
     }
 

@@ -139,10 +139,14 @@ namespace BriraLio.Data.API.BriraLioAPI
         /// <summary>
         /// The logging handler is not wired in here; the Refit client uses its default handler. The
         /// responses carry Newtonsoft names, converters and date formats, so Newtonsoft reads them.
+        /// Transport errors are thrown as they are (HttpRequestException), which the callers catch.
         /// </summary>
         public BriraLioAPI(string briraLioServerAddress)
         {
-            briraLioEndpoint = RestService.For<IBriraLioEndpoint>(briraLioServerAddress, new RefitSettings(new NewtonsoftJsonContentSerializer()));
+            briraLioEndpoint = RestService.For<IBriraLioEndpoint>(briraLioServerAddress, new RefitSettings(new NewtonsoftJsonContentSerializer())
+            {
+                TransportExceptionFactory = (request, exception, cancellationToken) => exception
+            });
         }
 
         public Task<ConfigResponse> GetConfiguration()
