@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.Json;
 using System.Threading;
 using Plugin.FirebasePushNotification;
@@ -188,7 +189,17 @@ namespace BriraLio.Host
                     {
                         throw new FormatException("nfc takes the card's identifier in hex, e.g. nfc 04:A2:2B:1A");
                     }
-                    return UiThread.Invoke(() => ((NFCImplementation)CrossNFC.Current).Present(identifier)) ? null : "the NFC reader is not reading now";
+                    var reader = (NFCImplementation)CrossNFC.Current;
+                    var written = reader.PublishedRecords;
+                    if (!UiThread.Invoke(() => reader.Present(identifier)))
+                    {
+                        return "the NFC reader is not reading now";
+                    }
+                    foreach (var record in reader.PublishedRecords == written ? new NFCNdefRecord[0] : reader.PublishedRecords)
+                    {
+                        Console.WriteLine("NFC: written to the tag: " + (record.MimeType ?? record.TypeFormat.ToString()) + " " + Encoding.UTF8.GetString(record.Payload ?? new byte[0]));
+                    }
+                    return null;
                 case "photo":
                     string path = rest == "" ? null : Path.GetFullPath(rest);
                     if (path != null && !File.Exists(path))

@@ -39,12 +39,14 @@ namespace BriraLio.Host
         }
 
         /// <summary>
-        /// Sets up Forms and the phone's screen size in dp as the Android head does, then creates
-        /// and starts the app.
+        /// Sets up Forms, the phone's screen size in dp and the documents folder (on Android the
+        /// app's own files folder; here the data folder, which .NET on Linux reads from
+        /// XDG_DOCUMENTS_DIR) as the Android head does, then creates and starts the app.
         /// </summary>
         public static HostSession Start()
         {
             FormsSetup.Init();
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FileSystem.AppDataDirectory);
             App.ScreenWidthDPI = FormsSetup.ScreenWidth;
             App.ScreenHeightDPI = FormsSetup.ScreenHeight;
             App.ScreenMinSizeDPI = Math.Min(FormsSetup.ScreenWidth, FormsSetup.ScreenHeight);
