@@ -71,7 +71,7 @@ namespace BriraLio.Presentation.Views
                         }
                     }
                 }
-            });
+            }, this);
             // Set before the send below, because the handler does nothing while this flag is
             // false.
             App.HomePageIsLoaded = true;
