@@ -2,6 +2,7 @@ using BriraLio.Host;
 using BriraLio.Presentation.Views;
 using BriraLio.Server;
 using Microsoft.AspNetCore.Builder;
+using Rg.Plugins.Popup.Services;
 using System;
 using System.IO;
 using Xamarin.Forms;
@@ -32,12 +33,17 @@ namespace BriraLio.Tests
         }
 
         /// <summary>
-        /// Shows the splash page again, as a new start of the program does, and returns the screen
-        /// it leads to.
+        /// Shows the splash page again with no popup open, as a new start of the program does, and
+        /// returns the screen it leads to.
         /// </summary>
         public string Restart()
         {
-            Session.UiThread.Invoke(() => Session.Application.MainPage = new NavigationPage(new SplashPage()));
+            Session.UiThread.Invoke(() =>
+            {
+                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync(false);
+                Session.Application.MainPage = new NavigationPage(new SplashPage());
+            });
             Session.WaitUntilSettled();
             return Session.Render();
         }

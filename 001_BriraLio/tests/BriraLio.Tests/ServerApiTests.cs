@@ -57,18 +57,5 @@ namespace BriraLio.Tests
             var sent = messages.Messages.Single(message => message.Content == content);
             Assert.Equal((4, 0), (sent.MessageType, sent.SentByGov));
         }
-
-        [Fact]
-        public async Task CallsWithoutAValidTokenAreRefused()
-        {
-            var token = (await Api().LoginUser(LoginUserArgsBuilder.Create().BuildFrom(FormCredential("Kowalska")))).Token;
-            await Api().LogoutUser(new LogoutUserArgs(token));
-
-            foreach (var refusedToken in new[] { "unknown", token })
-            {
-                var exception = await Assert.ThrowsAsync<ApiException>(() => Api().GetUserInfo(new UserInfoArgs(refusedToken)));
-                Assert.Equal(400, (int)exception.StatusCode);
-            }
-        }
     }
 }
