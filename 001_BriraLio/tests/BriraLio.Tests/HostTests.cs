@@ -1,4 +1,3 @@
-using BriraLio.Domain.Repositories;
 using BriraLio.Domain.UseCases;
 using BriraLio.Host;
 using BriraLio.Presentation.ViewModels.Home;
@@ -29,8 +28,6 @@ namespace BriraLio.Tests
     public class HostTests
     {
         private static HostSession Session => AppEnvironment.Instance.Session;
-
-        private static Data.Database.Local.LocalDatabase Database => RepositoryFactory.GetInstance().GetLocalDatabase().GetResource();
 
         private static string Run(params string[] commands) => commands.Aggregate("", (screen, command) => Session.Execute(command));
 
@@ -64,7 +61,8 @@ namespace BriraLio.Tests
         {
             var source = (StreamImageSource)image(Session.UiThread.Invoke(() => PopupNavigation.Instance.PopupStack.Last().BindingContext));
             using var stream = await source.Stream(CancellationToken.None);
-            using var bitmap = SKBitmap.Decode(stream).Copy(SKColorType.Bgra8888);
+            using var decoded = SKBitmap.Decode(stream);
+            using var bitmap = decoded.Copy(SKColorType.Bgra8888);
             var pixels = new RGBLuminanceSource(bitmap.Bytes, bitmap.Width, bitmap.Height, RGBLuminanceSource.BitmapFormat.BGRA32);
             return new BarcodeReaderGeneric { Options = { TryHarder = true } }.Decode(pixels)?.Text;
         }
@@ -227,7 +225,7 @@ namespace BriraLio.Tests
             Tap("round_cross_red");
             var list = Tap("Tak");
             Assert.DoesNotContain("30.06.2031", list);
-            Assert.Equal(new[] { "Kowalska" }, (await Database.GetUserDAO().GetAllAsync()).Select(user => user.LastName));
+            Assert.Equal(new[] { "Kowalska" }, (await UseCaseTests.RepositoryOf().GetUserDAO().GetAllAsync()).Select(user => user.LastName));
 
             Run("back");
             Assert.Contains("== ChatPage \"Kontakt z urzędem\"", Run("push {\"PersonGroup_ID\":\"3\"}", "open"));
@@ -255,10 +253,10 @@ namespace BriraLio.Tests
             Tap("Wyloguj");
             Tap("[button] Wyloguj");
 
-            Assert.Equal(0, await Database.GetUserDAO().CountAsync());
-            Assert.Empty(await Database.GetCardDAO().GetAllAsync());
-            Assert.Empty(await Database.GetTokenDAO().GetAllAsync());
-            Assert.Empty(await Database.GetMessageDAO().GetAllAsync());
+            Assert.Equal(0, await UseCaseTests.RepositoryOf().GetUserDAO().CountAsync());
+            Assert.Empty(await UseCaseTests.RepositoryOf().GetCardDAO().GetAllAsync());
+            Assert.Empty(await UseCaseTests.RepositoryOf().GetTokenDAO().GetAllAsync());
+            Assert.Empty(await UseCaseTests.RepositoryOf().GetMessageDAO().GetAllAsync());
         }
 
         [Fact]
@@ -272,7 +270,7 @@ namespace BriraLio.Tests
 
             Run("resume");
 
-            Assert.Contains(await Database.GetMessageDAO().GetAllAsync(), message => message.Content == content);
+            Assert.Contains(await UseCaseTests.RepositoryOf().GetMessageDAO().GetAllAsync(), message => message.Content == content);
         }
     }
 }

@@ -69,6 +69,6 @@ namespace BriraLio.Tests
             Assert.Equal((blank.Width, blank.Height), (card.Width, card.Height));
         }
 
-        private static Data.Database.Local.LocalDatabase RepositoryOf() => Domain.Repositories.RepositoryFactory.GetInstance().GetLocalDatabase().GetResource();
+        public static Data.Database.Local.LocalDatabase RepositoryOf() => Domain.Repositories.RepositoryFactory.GetInstance().GetLocalDatabase().GetResource();
     }
 }
