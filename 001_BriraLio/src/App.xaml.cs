@@ -119,6 +119,9 @@ namespace BriraLio
 
             CrossFirebasePushNotification.Current.RegisterForPushNotifications();
 
+            // The constructor has subscribed this handler already; it is taken off first so that
+            // it runs once per refresh.
+            CrossFirebasePushNotification.Current.OnTokenRefresh -= Current_OnTokenRefresh;
             CrossFirebasePushNotification.Current.OnTokenRefresh += Current_OnTokenRefresh;
             // Each received notification goes to whichever IPushNotificationsService
             // DependencyService resolves at that moment.

@@ -194,7 +194,7 @@ namespace BriraLio.Data.API.BriraLioAPI
         public async Task<PictureResponse> GetPicture(PictureArgs pictureArgs)
         {
             var jsonBody = JsonConvert.SerializeObject(pictureArgs);
-            var ret = await briraLioEndpoint.GetPicture(pictureArgs.Token, jsonBody);
+            using var ret = await briraLioEndpoint.GetPicture(pictureArgs.Token, jsonBody);
 
             // Needs both a known positive length and 200; a body with no Content-Length also falls
             // through to the empty result.

@@ -37,8 +37,9 @@ namespace BriraLio.Presentation.ViewModels.Helpers
             {
                 result = new MemoryStream();
             }
-            // The file is closed before ImageSource.FromFile so that the image is read from a
-            // complete file.
+            // The file and the generated stream are closed before ImageSource.FromFile so that the
+            // image is read from a complete file.
+            using (result)
             using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
                 result.CopyTo(stream);
