@@ -1,15 +1,16 @@
 using BriraLio.Domain.UseCases;
 using BriraLio.Host;
 using BriraLio.Presentation.ViewModels.Home;
+using BriraLio.Presentation.Views;
 using BriraLio.Server;
+using Newtonsoft.Json.Linq;
 using Plugin.NFC;
 using Rg.Plugins.Popup.Services;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -74,6 +75,9 @@ namespace BriraLio.Tests
 
             foreach (var command in new[] { "tap 1", "tap 2", "type 1 Anna", "type 2 Kowalska", "type 3 85041212344", "type 14 1985-04-12" })
                 Session.Execute(command);
+            var refused = await AppEnvironment.Instance.BehindAGatewayFailing("GetUserInfo", () => Task.FromResult(Session.Execute("tap 15")));
+            Assert.Contains("Wystąpił błąd na serwerze.", refused);
+            Tap("Zamknij");
             var screen = Session.Execute("tap 15");
 
             Assert.Contains("== HomePage", screen);
@@ -86,10 +90,15 @@ namespace BriraLio.Tests
             await WelcomePage();
             Tap("Dalej");
             Tap("przyłożenie karty");
+            Run("back");
+            Assert.Contains("the NFC reader is not reading now", Run("nfc 1A2B3C4D"));
+            Tap("przyłożenie karty");
 
             var form = Run("nfc 1A2B3C4D");
             Assert.Contains("[entry] 1295788826", form);
             Run("type 2 Kowalska");
+            Assert.Contains("Wystąpił błąd na serwerze.", await AppEnvironment.Instance.BehindAGatewayFailing("GetUserInfo", () => Task.FromResult(Tap("Zaloguj się"))));
+            Tap("Zamknij");
             var screen = Tap("Zaloguj się");
 
             Assert.Contains("== HomePage", screen);
@@ -100,22 +109,47 @@ namespace BriraLio.Tests
         public async Task WithNoServerTheWelcomePageShowsTheNoConnectionAlert()
         {
             await WelcomePage();
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var deadAddress = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/mobileapp/api/003";
-            listener.Stop();
-            var serverAddress = Environment.GetEnvironmentVariable("BRIRALIO_SERVER");
-            Environment.SetEnvironmentVariable("BRIRALIO_SERVER", deadAddress);
+
+            var screen = await AppEnvironment.WithServerAt(AppEnvironment.NoServerAddress(), () => Task.FromResult(Session.Execute("tap 1")));
+
+            Assert.Contains("Brak dostępu do Internetu!", screen);
+            Session.Execute("tap 1");
+        }
+
+        [Fact]
+        public async Task APhotoThatCannotBeSentShowsTheNoConnectionAlert()
+        {
+            await HomeOfAnna();
+            Tap("Wiadomości");
+            Tap("Zgłoś usterkę");
+            var photo = Path.Combine(AppEnvironment.Instance.DataFolder, "photo.png");
+            using (var bitmap = new SKBitmap(40, 30))
+            using (var data = bitmap.Encode(SKEncodedImageFormat.Png, 100))
+                File.WriteAllBytes(photo, data.ToArray());
+            Run("photo " + photo);
+
+            var screen = await AppEnvironment.WithServerAt(AppEnvironment.NoServerAddress(), () => Task.FromResult(Tap("ic_photo_camera")));
+
+            Assert.Contains("Brak dostępu do Internetu!", screen);
+            Tap("Zamknij");
+        }
+
+        [Fact]
+        public async Task AWebButtonWithARelativeLinkOpensItsPage()
+        {
+            var buttons = CardServer.StoreOf(AppEnvironment.Instance.Server).Seed.FunctionButtons;
+            var button = JObject.FromObject(new { ID = 1004, Name = "Konsultacje", Kind = 2, Link = "konsultacje/", Order = 8 });
+            buttons.Add(button);
             try
             {
-                var screen = Session.Execute("tap 1");
+                await HomeOfAnna();
 
-                Assert.Contains("Brak dostępu do Internetu!", screen);
-                Session.Execute("tap 1");
+                Assert.Contains("== WebViewPage \"Konsultacje\"", Tap("Konsultacje"));
+                Run("back");
             }
             finally
             {
-                Environment.SetEnvironmentVariable("BRIRALIO_SERVER", serverAddress);
+                button.Remove();
             }
         }
 
@@ -145,6 +179,7 @@ namespace BriraLio.Tests
             var record = ((NFCImplementation)CrossNFC.Current).PublishedRecords.Single();
             Assert.Equal("1295788826", Encoding.UTF8.GetString(record.Payload));
             Run("back");
+            Assert.Contains("the NFC reader is not reading now", Run("nfc 0A0B0C0D"));
         }
 
         [Fact]
@@ -216,8 +251,13 @@ namespace BriraLio.Tests
 
             Run("menu");
             Tap("Lista kart w aplikacji");
+            var listener = new object();
+            bool? changedOnMainThread = null;
+            MessagingCenter.Subscribe<CardsListPage>(listener, App.MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE, page => changedOnMainThread = Session.UiThread.IsCurrent);
             Tap("[tap] Karta ważna do: 31.12.2030");
             Tap("Tak");
+            MessagingCenter.Unsubscribe<CardsListPage>(listener, App.MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE);
+            Assert.True(changedOnMainThread);
             Assert.Equal("Kowalska", (await new UseCaseFactory().GetCurrentLoginUserUseCase().Use()).LastName);
 
             Run("menu");

@@ -1,7 +1,9 @@
 using BriraLio.Domain.UseCases;
+using BriraLio.Server;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xunit;
@@ -52,6 +54,28 @@ namespace BriraLio.Tests
 
             Assert.Equal(before + 1, (await messages.GetAllAsync()).Count());
             Assert.Equal(unreadBefore, Preferences.Get(unreadKey, 0));
+        }
+
+        [Fact]
+        public async Task MessagesAreMarkedReadOnlyWhenTheServerTookTheMarkAndBeforeUseReturns()
+        {
+            var user = await LoginAnnaByForm();
+            var messages = RepositoryOf().GetMessageDAO();
+            async Task<IEnumerable<Data.Database.Local.Entities.Message>> OfficeMessages() => await messages.QueryAsync(message => message.MessageType == 4 && message.UserId == user.Id);
+            // The other tests count on these being unread on the server.
+            var unreadOnServer = CardServer.StoreOf(AppEnvironment.Instance.Server).Seed.Messages.Where(message => message.User == 1 && message.MessageType == 4 && message.DateRead == null).ToList();
+            try
+            {
+                await AppEnvironment.WithServerAt(AppEnvironment.NoServerAddress(), () => Assert.ThrowsAsync<HttpRequestException>(() => new UseCaseFactory().SendMessagesReadUseCase(4).Use()));
+                Assert.Contains(await OfficeMessages(), message => message.DateRead == null);
+
+                await new UseCaseFactory().SendMessagesReadUseCase(4).Use();
+                Assert.All(await OfficeMessages(), message => Assert.NotNull(message.DateRead));
+            }
+            finally
+            {
+                unreadOnServer.ForEach(message => message.DateRead = null);
+            }
         }
 
         [Fact]

@@ -125,13 +125,13 @@ namespace BriraLio.Domain.UseCases
 
                 try
                 {
-                    var pictureResponse =
+                    using var pictureResponse =
                         await apiRepository.GetResource().GetUserPicture(new UserPictureArgs(tokenResponse.Token));
 
                     // A missing Content-Length compares as false here, so the body is only read
-                    // when the header reports more than zero bytes; otherwise an empty picture is
-                    // written.
-                    if (pictureResponse?.Content.Headers.ContentLength > 0)
+                    // from a successful answer whose header reports more than zero bytes;
+                    // otherwise an empty picture is written.
+                    if (pictureResponse?.IsSuccessStatusCode == true && pictureResponse.Content.Headers.ContentLength > 0)
                     {
                         picture = await pictureResponse.Content.ReadAsByteArrayAsync();
                     }

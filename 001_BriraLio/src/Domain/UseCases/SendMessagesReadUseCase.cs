@@ -36,14 +36,14 @@ namespace BriraLio.Domain.UseCases
                 return;
             }
 
-            // The local read dates are set in a continuation that runs even if the API call fails.
-            // Awaiting the outer task does not wait for the inner async lambda, so Use can return
-            // before the local updates finish.
+            // The local read dates are set only after the API call succeeded; its failure reaches
+            // the caller. Unwrap makes Use wait until the local updates finish.
             await
                 apiRepository.GetResource()
                     .SendMessagesRead(new SendMessageReadArgs(loggedUser.Token.Value, messageType)).ContinueWith(
                         async (t) =>
                         {
+                            await t;
                             var messages = await localDatabaseRepository.GetResource().GetMessageDAO()
                                 .GetAllByMessageTypeAsc(messageType, loggedUser.Id);
 
@@ -55,7 +55,7 @@ namespace BriraLio.Domain.UseCases
                                 await localDatabaseRepository.GetResource().GetMessageDAO()
                                     .UpdateAsync(message);
                             }
-                        });
+                        }).Unwrap();
         }
     }
 }

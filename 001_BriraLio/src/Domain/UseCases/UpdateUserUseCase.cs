@@ -96,8 +96,8 @@ namespace BriraLio.Domain.UseCases
 
             TokenResponse tokenResponse = null;
 
-            // The loop body runs once. A success breaks out, and every catch branch except code 99
-            // rethrows, so no retry happens here.
+            // The loop body runs once. A success breaks out, every catch branch except code 99
+            // rethrows, and code 99 ends the update with null, so no retry happens here.
             while (true)
             {
                 try
@@ -121,9 +121,16 @@ namespace BriraLio.Domain.UseCases
                 catch(ApiException exception)
                 {
                     
-                    // The error body is parsed as ErrorStatusResponse. A null result falls through
-                    // to the generic server-error branch.
-                    var apiExceptionContent = JsonConvert.DeserializeObject<ErrorStatusResponse>(exception.Content);
+                    // The error body is parsed as ErrorStatusResponse. A null result, or a body that
+                    // is not JSON, falls through to the generic server-error branch.
+                    ErrorStatusResponse apiExceptionContent = null;
+                    try
+                    {
+                        apiExceptionContent = JsonConvert.DeserializeObject<ErrorStatusResponse>(exception.Content);
+                    }
+                    catch (JsonException)
+                    {
+                    }
                     
                     // API error 8 with HTTP 400 is shown as wrong login data. The exception is
                     // logged and rethrown to the caller.
@@ -146,6 +153,8 @@ namespace BriraLio.Domain.UseCases
                         {
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                         });
+
+                        return null;
                     }
                     else
                     {
@@ -190,7 +199,7 @@ namespace BriraLio.Domain.UseCases
             {
                 httpResponseMessage = await this.apiRepository.GetResource().GetUserPicture(new UserPictureArgs(tokenResponse?.Token));
 
-                if (httpResponseMessage != null && httpResponseMessage.Content.Headers.ContentLength > 0)
+                if (httpResponseMessage != null && httpResponseMessage.IsSuccessStatusCode && httpResponseMessage.Content.Headers.ContentLength > 0)
                 {
                     encodedImageData = await httpResponseMessage.Content.ReadAsByteArrayAsync();
                 }
@@ -203,6 +212,7 @@ namespace BriraLio.Domain.UseCases
             {
                 encodedImageData = new byte[0];
             }
+            httpResponseMessage?.Dispose();
 
             string filename;
 

@@ -71,9 +71,9 @@ namespace BriraLio.Presentation.ViewModels
 
         public async Task Refresh()
         {
-            // This clear is queued to the main thread and may run after the reassignment below, so
-            // it can clear the new collection and leave the history empty.
-            Device.BeginInvokeOnMainThread(() =>
+            // The clear runs on the main thread and is awaited, so it is done before the
+            // reassignment below and never clears the new collection.
+            await Device.InvokeOnMainThreadAsync(() =>
             {
                 this.CardHistoryUsages.Clear();
             });

@@ -89,9 +89,10 @@ namespace BriraLio.Presentation.ViewModels
             // the rest keep their loaded order.
             UsersList = (new List<User>(list)).OrderBy(u => !u.IsLogged).ToList();
 
-            // The clear and every add are queued to the main thread in order, so the clear always
-            // runs before the new items appear.
-            Device.BeginInvokeOnMainThread(() =>
+            // The clear and every add run on the main thread in order and are awaited, so the clear
+            // always runs before the new items appear and the list is complete when IsEmpty is
+            // computed.
+            await Device.InvokeOnMainThreadAsync(() =>
             {
                 this.ActiveCardsList.Clear();
             });
@@ -113,7 +114,7 @@ namespace BriraLio.Presentation.ViewModels
                     ValidToDate = user.Card.ValidToDate
                 };
 
-                Device.BeginInvokeOnMainThread(() =>
+                await Device.InvokeOnMainThreadAsync(() =>
                 {
                     ActiveCardsList.Add(cardsListItem);
                 });

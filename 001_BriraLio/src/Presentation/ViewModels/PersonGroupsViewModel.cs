@@ -91,7 +91,8 @@ namespace BriraLio.Presentation.ViewModels
             // ActivePersonGroups do not affect it.
             PersonGroupsList = new List<PersonGroupsItem>(loadedList).ToList();
 
-            Device.BeginInvokeOnMainThread(() =>
+            // Awaited, so the list is filled before IsEmpty is computed from it.
+            await Device.InvokeOnMainThreadAsync(() =>
             {
                 this.ActivePersonGroups.Clear();
 

@@ -65,11 +65,11 @@ namespace BriraLio.Presentation.Views {
                     if (item.IsLogged == false) {
                         bool answer = await DisplayAlert("Pytanie", "Czy przełączyć kartę?", "Tak", "Nie");
                         if (answer) {
-                            // The user-changed message is sent once LoginUser completes, whether
-                            // or not the switch succeeded.
+                            // The user-changed message is sent on the main thread once LoginUser
+                            // completes, whether or not the switch succeeded.
                             await LoginUser(item).ContinueWith(async t => {
                                 MessagingCenter.Send(this, "MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE");
-                            });
+                            }, TaskScheduler.FromCurrentSynchronizationContext());
                         }
                     }
                 }

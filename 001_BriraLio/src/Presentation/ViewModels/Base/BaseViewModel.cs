@@ -89,6 +89,7 @@ namespace BriraLio.Presentation.ViewModels.Base
                 {
                     if (exceptionAction == null)
                     {
+                        IsBusy = false;
                         throw exception;
                     }
                     else
@@ -134,6 +135,7 @@ namespace BriraLio.Presentation.ViewModels.Base
                 {
                     if (exceptionAction == null)
                     {
+                        IsBusy = false;
                         throw exception;
                     }
                     else
@@ -196,6 +198,7 @@ namespace BriraLio.Presentation.ViewModels.Base
                 {
                     if (exceptionAction == null)
                     {
+                        IsBusy = false;
                         throw exception;
                     }
                     else

@@ -62,9 +62,17 @@ namespace BriraLio.Presentation.ViewModels.Registration
                     else if (exception is ApiException)
                     {
                         var apiException = exception as ApiException;
-                        // The error body is parsed as JSON; if it parses to null, neither code
-                        // check matches and the generic server message is shown.
-                        var errorStatusResponse = JsonConvert.DeserializeObject<ErrorStatusResponse>(apiException?.Content);
+                        // The error body is parsed as JSON; if it parses to null or is not JSON
+                        // (e.g. a gateway's error page), neither code check matches and the
+                        // generic server message is shown.
+                        ErrorStatusResponse errorStatusResponse = null;
+                        try
+                        {
+                            errorStatusResponse = JsonConvert.DeserializeObject<ErrorStatusResponse>(apiException?.Content);
+                        }
+                        catch (JsonException)
+                        {
+                        }
                         //login failed
                         if (errorStatusResponse?.APIErrorCode == 8 &&
                             errorStatusResponse.HttpErrorCode == 400)

@@ -61,13 +61,14 @@ namespace BriraLio.Presentation.Views.Home
         [Obsolete]
         public async void ShowInWebView(string url, string title, string navigatedJS)
         {
-            Uri uriAddress = new Uri(url ?? "");
+            Uri.TryCreate(url, UriKind.Absolute, out Uri uriAddress);
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
                 await DisplayAlert("Uwaga", "Podłącz się do internetu", "Zamknij");
-                // Offline, only a file URI still gets the page. Any other address stops after the
-                // warning. The Uri is built before the check so that IsFile can be tested here.
-                if (!uriAddress.IsFile) return;
+                // Offline, only a file URI still gets the page. Any other address, also a missing
+                // or relative one (no Uri), stops after the warning. The Uri is built before the
+                // check so that IsFile can be tested here.
+                if (uriAddress?.IsFile != true) return;
             }
 
             // Android and UWP get a modal NavigationPage so the web page has its own bar in the

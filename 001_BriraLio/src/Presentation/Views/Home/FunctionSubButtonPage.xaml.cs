@@ -56,9 +56,9 @@ namespace BriraLio.Presentation.Views.Home
         [Obsolete]
         public async void ShowInWebView(string url, string title, string navigatedJS)
         {
-            // A null url becomes an empty string here, and new Uri with an empty string throws
-            // before the connectivity check, so an exception escapes this async void method.
-            var uriAddress = new Uri(url ?? "");
+            // A missing or relative url gives no Uri; it is only needed offline, where such an
+            // address stops after the alert.
+            Uri.TryCreate(url, UriKind.Absolute, out Uri uriAddress);
 
             var current = Connectivity.NetworkAccess;
             if (current != NetworkAccess.Internet)
@@ -66,7 +66,7 @@ namespace BriraLio.Presentation.Views.Home
                 await DisplayAlert("Uwaga", "Podłącz się do internetu", "Zamknij");
                 // When offline, only local file URIs go on to open; any other address stops after
                 // the alert.
-                if (!uriAddress.IsFile)
+                if (uriAddress?.IsFile != true)
                     return;
             }
 

@@ -31,5 +31,14 @@ namespace BriraLio.Presentation.Views.Home
 
             await PopupNavigation.Instance.PopAsync();
         }
+
+        /// <summary>
+        /// Sending also stops when the popup is closed by the back button or a tap beside it.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            viewModel.StopPublishNFCTag();
+        }
     }
 }

@@ -26,5 +26,14 @@ namespace BriraLio.Presentation.Views.Registration
             Navigation.RemovePage(this);
             viewModel.DontUseNFC();
         }
+
+        /// <summary>
+        /// Reading stops when the page goes, also when the user goes back without a card read.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            viewModel.DontUseNFC();
+        }
     }
 }

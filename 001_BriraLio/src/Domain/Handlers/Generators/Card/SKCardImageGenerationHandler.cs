@@ -49,8 +49,8 @@ namespace BriraLio.Domain.Handlers.Generators.Card
                             DrawTextField(canvas, textField);
                         }
 
-                    // The returned bitmap is owned by the caller. Only the canvas and the resource
-                    // stream are disposed here.
+                    // The returned bitmap is owned by the caller. The canvas, the resource stream and
+                    // the images and paints drawn with are disposed here.
                     return generatedImage;
                 }
             }
@@ -71,7 +71,8 @@ namespace BriraLio.Domain.Handlers.Generators.Card
                 textDesiredHeigth = textField.Height;
 
             // Position is the text baseline origin as SkiaSharp uses it, not the top-left corner.
-            canvas.DrawText(textField.Text, Convert.ToSingle(textField.Position.X), Convert.ToSingle(textField.Position.Y), CreateSKPaintFrom(textField.Font, textDesiredWidth, textDesiredHeigth, textField.Text));
+            using SKPaint paint = CreateSKPaintFrom(textField.Font, textDesiredWidth, textDesiredHeigth, textField.Text);
+            canvas.DrawText(textField.Text, Convert.ToSingle(textField.Position.X), Convert.ToSingle(textField.Position.Y), paint);
         }
 
         private void DrawImageField(SKCanvas canvas, ImageField imageField)
@@ -82,7 +83,7 @@ namespace BriraLio.Domain.Handlers.Generators.Card
             // The field's stream is disposed here, so an ImageField can be drawn only once.
             using (Stream stream = imageField.ImageStream)
             {
-                SKBitmap image = SKBitmap.Decode(stream);
+                using SKBitmap image = SKBitmap.Decode(stream);
                 float X = Convert.ToSingle(imageField.Position.X);
                 float Y = Convert.ToSingle(imageField.Position.Y);
                 // A missing Width or Height falls back to the decoded image's own size. For

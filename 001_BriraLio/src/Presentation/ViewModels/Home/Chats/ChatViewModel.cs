@@ -50,7 +50,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
             set
             {
                 isWritingAvailableForUser = value;
-                OnPropertyChanged(nameof(isWritingAvailableForUser));
+                OnPropertyChanged(nameof(IsWritingAvailableForUser));
             }
         }
 
@@ -60,7 +60,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
             set
             {
                 isPersonGroupType = value;
-                OnPropertyChanged(nameof(isPersonGroupType));
+                OnPropertyChanged(nameof(IsPersonGroupType));
             }
         }
 
@@ -71,7 +71,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
             set
             {
                 personGroupTypeId = value;
-                OnPropertyChanged(nameof(personGroupTypeId));
+                OnPropertyChanged(nameof(PersonGroupTypeId));
             }
         }
 
@@ -111,7 +111,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                 var mediaOptions = new StoreCameraMediaOptions
                 {
                     Directory = "MelsariaPhotos",
-                    Name = $"{DateTime.Now}.jpg",
+                    Name = $"{DateTime.Now:yyyyMMdd_HHmmss}.jpg",
                     CompressionQuality = 90,
                     MaxWidthHeight = 400,
                     PhotoSize = PhotoSize.MaxWidthHeight
@@ -129,17 +129,36 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                     {
                         // On iOS the stream with rotation already applied is copied, so the photo
                         // is sent in the orientation it was taken.
-                        photo.GetStreamWithImageRotatedForExternalStorage().CopyTo(memoryStream);
+                        using (Stream stream = photo.GetStreamWithImageRotatedForExternalStorage())
+                        {
+                            stream.CopyTo(memoryStream);
+                        }
                     }
                     else
                     {
-                        photo.GetStream().CopyTo(memoryStream);
+                        using (Stream stream = photo.GetStream())
+                        {
+                            stream.CopyTo(memoryStream);
+                        }
                     }
-                    await useCaseFactory.SendMessageUseCase(messageType.Id, memoryStream.ToArray()).Use();
-                    await useCaseFactory.UpdateMessagesUseCase().Use();
-                    if (loggedUserId.HasValue)
+                    photo.Dispose();
+                    try
                     {
-                        await LoadMessages(loggedUserId.Value);
+                        await useCaseFactory.SendMessageUseCase(messageType.Id, memoryStream.ToArray()).Use();
+                        await useCaseFactory.UpdateMessagesUseCase().Use();
+                        if (loggedUserId.HasValue)
+                        {
+                            await LoadMessages(loggedUserId.Value);
+                        }
+                    }
+                    catch (HttpRequestException)
+                    {
+                        // As for a picked image: the alert is posted to the main thread and the
+                        // exception is rethrown.
+                        Device.BeginInvokeOnMainThread(() => {
+                            Application.Current.MainPage.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij");
+                        });
+                        throw;
                     }
                 }
             }
@@ -218,7 +237,11 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                     UseCaseFactory useCaseFactory = new UseCaseFactory();
                     using (MemoryStream memoryStream = new MemoryStream())
                     {
-                        photo.GetStream().CopyTo(memoryStream);
+                        using (photo)
+                        using (Stream stream = photo.GetStream())
+                        {
+                            stream.CopyTo(memoryStream);
+                        }
                         try
                         {
                             // After sending, the messages are updated and reloaded so the new
