@@ -123,14 +123,7 @@ namespace BriraLio.Domain.UseCases
                     
                     // The error body is parsed as ErrorStatusResponse. A null result, or a body that
                     // is not JSON, falls through to the generic server-error branch.
-                    ErrorStatusResponse apiExceptionContent = null;
-                    try
-                    {
-                        apiExceptionContent = JsonConvert.DeserializeObject<ErrorStatusResponse>(exception.Content);
-                    }
-                    catch (JsonException)
-                    {
-                    }
+                    var apiExceptionContent = ErrorStatusResponse.FromContent(exception.Content);
                     
                     // API error 8 with HTTP 400 is shown as wrong login data. The exception is
                     // logged and rethrown to the caller.

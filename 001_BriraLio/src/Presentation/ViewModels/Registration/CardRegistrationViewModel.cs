@@ -65,14 +65,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
                         // The error body is parsed as JSON; if it parses to null or is not JSON
                         // (e.g. a gateway's error page), neither code check matches and the
                         // generic server message is shown.
-                        ErrorStatusResponse errorStatusResponse = null;
-                        try
-                        {
-                            errorStatusResponse = JsonConvert.DeserializeObject<ErrorStatusResponse>(apiException?.Content);
-                        }
-                        catch (JsonException)
-                        {
-                        }
+                        var errorStatusResponse = ErrorStatusResponse.FromContent(apiException?.Content);
                         //login failed
                         if (errorStatusResponse?.APIErrorCode == 8 &&
                             errorStatusResponse.HttpErrorCode == 400)

@@ -22,5 +22,21 @@ namespace BriraLio.Data.API.BriraLioAPI.Responses
         /// </summary>
         [JsonProperty("description")]
         public string Description { get; set; } = null;
+
+        /// <summary>
+        /// The error body of a failed call; null when it is empty or not JSON (e.g. a gateway's
+        /// error page).
+        /// </summary>
+        public static ErrorStatusResponse FromContent(string content)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<ErrorStatusResponse>(content);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
     }
 }
