@@ -50,7 +50,7 @@ namespace BriraLio.Configurations
 
         public const int PUSH_SHOW_MESSAGE_TYPE_ID = 4;
 
-        public const string MELSARIA_MOBILLE_APP_SERVER = "https://mobile.cityservices.example/mobileapp/api/003";
+        public const string MELSARIA_MOBILE_APP_SERVER = "https://mobile.cityservices.example/mobileapp/api/003";
 
         public const bool USER_BARCODE_VISIBILITY = true;  //Czy widoczny jest kod kreskowy na wirtualnej karcie
 

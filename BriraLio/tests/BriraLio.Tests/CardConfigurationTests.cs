@@ -9,7 +9,7 @@ namespace BriraLio.Tests
 {
     public class CardConfigurationTests
     {
-        private static CardConfiguration Validated() => new CardConfiguration(null, new TextFieldSizeValidator(), new ImageTextSizeValidator());
+        private static CardConfiguration Validated() => new CardConfiguration(null, new TextFieldSizeValidator(), new ImageFieldSizeValidator());
 
         [Fact]
         public void LayoutWithAmbiguousOrHalfSizesIsRefused()

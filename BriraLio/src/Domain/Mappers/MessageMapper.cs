@@ -37,7 +37,7 @@ namespace BriraLio.Domain.Mappers
         {
             if (messages == null || messages.Count() < 1) return new List<Entities.Message>(0);
             // Lazy; every enumeration builds new entities with the same user id.
-            return messages.Select<Responses.MessageResponse.Message, Entities.Message>(messageType => Map(messageType, loggedUserId));
+            return messages.Select<Responses.MessageResponse.Message, Entities.Message>(message => Map(message, loggedUserId));
         }
 
 

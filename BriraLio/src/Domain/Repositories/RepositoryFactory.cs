@@ -20,11 +20,11 @@ namespace BriraLio.Domain.Repositories
         /// <summary>
         /// Base address of the remote API; every API repository built here points to it.
         /// </summary>
-        const string MELSARIA_MOBILLE_APP_SERVER = "https://app-server.example/mobileapp/api/003";
+        const string MELSARIA_MOBILE_APP_SERVER = "https://app-server.example/mobileapp/api/003";
 
         private readonly string _cardConfigurationResourcePath;
 
-        private static RepositoryFactory _intence;
+        private static RepositoryFactory _instance;
 
         /// <summary>
         /// Only the first call creates the instance. Later calls return it and ignore their
@@ -32,12 +32,12 @@ namespace BriraLio.Domain.Repositories
         /// </summary>
         public static RepositoryFactory Init(string databasePath, string cardConfigurationResourcePath)
         {
-            if (_intence == null)
+            if (_instance == null)
             {
-                _intence = new RepositoryFactory(databasePath, cardConfigurationResourcePath);
+                _instance = new RepositoryFactory(databasePath, cardConfigurationResourcePath);
             }
 
-            return _intence;
+            return _instance;
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace BriraLio.Domain.Repositories
         /// </summary>
         public static RepositoryFactory GetInstance()
         {
-            return _intence;
+            return _instance;
         }
 
         /// <summary>
@@ -67,18 +67,18 @@ namespace BriraLio.Domain.Repositories
         {
             // A new repository on each call; nothing is cached. BRIRALIO_SERVER, when set, points
             // the app at another server.
-            return new MelsariaMobilrAppRepository(System.Environment.GetEnvironmentVariable("BRIRALIO_SERVER") ?? MELSARIA_MOBILLE_APP_SERVER);
+            return new MelsariaMobileAppRepository(System.Environment.GetEnvironmentVariable("BRIRALIO_SERVER") ?? MELSARIA_MOBILE_APP_SERVER);
         }
 
         /// <summary>
-        /// The configuration is checked by a text field size validator and an image text size
+        /// The configuration is checked by a text field size validator and an image field size
         /// validator in that order.
         /// </summary>
         public Repository<CardConfiguration> GetCardConfigurationRepository() => new CardConfigurationRepository(_cardConfigurationResourcePath,
                                                                                                                       new IValidator<Configuration>[]
                                                                                                                       {
                                                                                                                             new TextFieldSizeValidator(),
-                                                                                                                            new ImageTextSizeValidator()
+                                                                                                                            new ImageFieldSizeValidator()
                                                                                                                       }
                                                                                                                   );
     }

@@ -38,7 +38,7 @@ namespace BriraLio.Domain.UseCases
                 false)));
         }
 
-        public async void GetPicture()
+        public async void AddTestUser()
         {
             Repository<LocalDatabase> repo = Repositories.RepositoryFactory.GetInstance().GetLocalDatabase();
             await repo.GetResource().GetUserDAO().AddAsync(new Data.Database.Local.Entities.User {

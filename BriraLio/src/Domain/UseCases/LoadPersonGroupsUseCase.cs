@@ -46,11 +46,11 @@ namespace BriraLio.Domain.UseCases
 
             try
             {
-                var PersonGroupsResponse = await apiRepository.GetResource().GetPersonGroups(new PersonGroupsArgs(activeToken.Value, personGroupTypeId.Value));
+                var personGroupsResponse = await apiRepository.GetResource().GetPersonGroups(new PersonGroupsArgs(activeToken.Value, personGroupTypeId.Value));
                 // A missing group list becomes empty so mapping never sees null.
-                PersonGroupsResponse.PersonGroups ??= new List<PersonGroupsResponse.PersonGroup>();
+                personGroupsResponse.PersonGroups ??= new List<PersonGroupsResponse.PersonGroup>();
 
-                return PersonGroupsMapper.Map(PersonGroupsResponse.PersonGroups.ToList());
+                return PersonGroupsMapper.Map(personGroupsResponse.PersonGroups.ToList());
             }
             catch (Exception exception)
             {

@@ -60,14 +60,14 @@ namespace BriraLio.Domain.UseCases
 
             if (loginUser == null)
             {
-                var token = Data.API.BriraLioAPI.Builders.LoginUserArgsBuilder
+                var loginUserArgs = Data.API.BriraLioAPI.Builders.LoginUserArgsBuilder
                     .Create()
                     .BuildFrom(loginFieldsDictionary);
                 TokenResponse tokenResponse;
 
                 try
                 {
-                    tokenResponse = await apiRepository.GetResource().LoginUser(token);
+                    tokenResponse = await apiRepository.GetResource().LoginUser(loginUserArgs);
                 }
                 catch (Exception) 
                 {
@@ -91,7 +91,7 @@ namespace BriraLio.Domain.UseCases
                 var mappedUser = UserMapper.Map(
                     userInfoResponse,
                     tokenResponse,
-                    token.GetLoginUserArgs(),
+                    loginUserArgs.GetLoginUserArgs(),
                     userInfoResponse.Reductions?.Select(reduction => reduction.Id).ToList());
 
                 // Looking up by login credential keeps one local row per account: a repeat login

@@ -72,7 +72,7 @@ namespace BriraLio.Domain.UseCases
 
             try
             {
-                PersonGroupsResponse PersonGroupsResponse = await apiRepository
+                PersonGroupsResponse personGroupsResponse = await apiRepository
                     .GetResource()
                     .SendPersonGroups(
                         new PersonGroupsMemberArgs(activeToken.Value, (int)personGroupTypeId, personGroups)
@@ -84,9 +84,9 @@ namespace BriraLio.Domain.UseCases
                 // data follows the new memberships.
                 await useCaseFactory.LoadAllPersonGroupsSeparatedUseCase().Use();
 
-                PersonGroupsResponse.PersonGroups ??= new List<PersonGroupsResponse.PersonGroup>();
+                personGroupsResponse.PersonGroups ??= new List<PersonGroupsResponse.PersonGroup>();
 
-                return PersonGroupsMapper.Map(PersonGroupsResponse.PersonGroups.ToList());
+                return PersonGroupsMapper.Map(personGroupsResponse.PersonGroups.ToList());
             }
             catch (Exception exception)
             {

@@ -93,7 +93,7 @@ namespace BriraLio.Domain.UseCases
         /// </summary>
         public UseCase<Task> ClearDatabaseUseCase(bool clearUserPart) => new ClearDatabaseUseCase(clearUserPart, RepositoryFactory.GetInstance().GetLocalDatabase());
 
-        public UseCase<Task<List<Data.Database.Local.Entities.Reduction>>> LoadAllUserReductionsUserUseCase() => new LoadAllUserReductionsUserUseCase(RepositoryFactory.GetInstance().GetLocalDatabase());
+        public UseCase<Task<List<Data.Database.Local.Entities.Reduction>>> LoadAllUserReductionsUseCase() => new LoadAllUserReductionsUseCase(RepositoryFactory.GetInstance().GetLocalDatabase());
 
         public UseCase<Task<IEnumerable<Models.Message>>> LoadAllMessagesByMessageType(int messageTypeId, int userId) => new LoadAllMessagesByMessageType(RepositoryFactory.GetInstance().GetLocalDatabase(),
                                                                                                                                                   messageTypeId,
@@ -111,7 +111,7 @@ namespace BriraLio.Domain.UseCases
         public UseCase<Task> UpdateMessagesUseCase() => new UpdateMessagesUseCase(RepositoryFactory.GetInstance().GetBriraLioAPIRepository(),
                                                                                   RepositoryFactory.GetInstance().GetLocalDatabase());
 
-        public UseCase<Task<Image>> LoadPictureForMessageUseCaseUseCase(string pictureId) => new LoadPictureForMessageUseCaseUseCase(RepositoryFactory.GetInstance().GetBriraLioAPIRepository(),
+        public UseCase<Task<Image>> LoadPictureForMessageUseCase(string pictureId) => new LoadPictureForMessageUseCase(RepositoryFactory.GetInstance().GetBriraLioAPIRepository(),
                                                                                                  RepositoryFactory.GetInstance().GetLocalDatabase(),
                                                                                                  pictureId);
 

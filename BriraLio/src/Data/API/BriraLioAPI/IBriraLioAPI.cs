@@ -26,7 +26,7 @@ namespace BriraLio.Data.API.BriraLioAPI
         /// <summary>
         /// Sends a picture upload and returns the same response type as a text message.
         /// </summary>
-        Task<SendMessageResponse> SendPicture(SendPictureArgs sendMessageArgs);
+        Task<SendMessageResponse> SendPicture(SendPictureArgs sendPictureArgs);
         Task<SendMessageResponse> SendMessagesRead(SendMessageReadArgs sendMessageReadArgs);
     }
 }

@@ -12,7 +12,7 @@ namespace BriraLio.Data.Database.Local
 
         public LocalDatabaseRepository(string databasePath) : base()
         {
-            _localDatabase = new EntityFrameworkCoreLiteLocalDatabase(databasePath);
+            _localDatabase = new EntityFrameworkCoreSqliteLocalDatabase(databasePath);
         }
 
         public override LocalDatabase GetResource() =>

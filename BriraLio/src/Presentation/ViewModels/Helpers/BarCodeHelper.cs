@@ -14,7 +14,7 @@ namespace BriraLio.Presentation.ViewModels.Helpers
         /// a fixed 115 by 115 size with the last argument 10. The service is looked up again on
         /// each call.
         /// </summary>
-        private static Stream GenerateBarCodeImageSream(string barCodeText, BarcodeFormat barcodeFormat)
+        private static Stream GenerateBarCodeImageStream(string barCodeText, BarcodeFormat barcodeFormat)
         {
             var barcodeWriter = DependencyService.Get<BriraLio.Domain.Services.IBarcodeService>();
             return barcodeWriter.ConvertImageStream(barCodeText, barcodeFormat, 115, 115, 10);
@@ -31,7 +31,7 @@ namespace BriraLio.Presentation.ViewModels.Helpers
             // leaves a zero-length file.
             if (barCodeText != "")
             {
-                result = GenerateBarCodeImageSream(barCodeText, barcodeFormat);
+                result = GenerateBarCodeImageStream(barCodeText, barcodeFormat);
             }
             else
             {
@@ -56,7 +56,7 @@ namespace BriraLio.Presentation.ViewModels.Helpers
         {
             // The factory runs each time the image loads, so every load builds a fresh stream and
             // nothing is generated before then.
-            return ImageSource.FromStream(() => { return GenerateBarCodeImageSream(barCodeText, barcodeFormat); });
+            return ImageSource.FromStream(() => { return GenerateBarCodeImageStream(barCodeText, barcodeFormat); });
         }
 
         /// <summary>

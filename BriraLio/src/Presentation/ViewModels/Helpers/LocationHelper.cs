@@ -48,8 +48,8 @@ namespace BriraLio.Presentation.ViewModels.Helpers
                 else {
                     // A fix 90 minutes old gives 1.5 hours, which is over 1, so it is replaced by
                     // the fallback.
-                    var isMoreThan1HourRealisticData = (DateTime.UtcNow - location.Timestamp).TotalHours > 1;
-                    if (isMoreThan1HourRealisticData) {
+                    var isMoreThan1HourOld = (DateTime.UtcNow - location.Timestamp).TotalHours > 1;
+                    if (isMoreThan1HourOld) {
                         location = new Location
                         {
                             Longitude = 21.0239303,

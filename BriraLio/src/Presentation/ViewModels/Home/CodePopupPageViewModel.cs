@@ -44,7 +44,7 @@ namespace BriraLio.Presentation.ViewModels.Home
                         this.OnPropertyChanged("UserCardValidToText");
                     }
 
-                    return await useCaseFactory.LoadAllUserReductionsUserUseCase().Use();
+                    return await useCaseFactory.LoadAllUserReductionsUseCase().Use();
                 },
                 async reductions =>
                 {

@@ -113,7 +113,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
                         fieldEntries = Callbacks.CreateAndInitFieldEntries(logonNFCList, mifareNumber);
                         // Marks the credential as coming from a card scan; the manual flow adds
                         // the same entry with false.
-                        fieldEntries.Add(new BaseMifareUsedFieldEntry(true,"MifareUsed"));
+                        fieldEntries.Add(new MifareUsedFieldEntry(true,"MifareUsed"));
                     }
                     else
                     {

@@ -16,7 +16,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
         {
         }
 
-        public async Task OnNFCTClicked()
+        public async Task OnNFCClicked()
         {
             await RunOnce(
                 async () =>

@@ -112,7 +112,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
                         fieldEntries = Callbacks.CreateAndInitFieldEntries(logonList);
                         // Marks the credential as typed by hand; the NFC flow adds the same entry
                         // with true.
-                        fieldEntries.Add(new BaseMifareUsedFieldEntry(false,"MifareUsed"));
+                        fieldEntries.Add(new MifareUsedFieldEntry(false,"MifareUsed"));
                     }
                     else
                     {

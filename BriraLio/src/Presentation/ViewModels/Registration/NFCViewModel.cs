@@ -69,18 +69,18 @@ namespace BriraLio.Presentation.ViewModels.Registration
             {
                 IsBusy = true;
                 //Trailing 00 byte keeps the identifier read as an unsigned number
-                byte[] rawArrayWithChangedEndian = new byte[tagInfo.Identifier.Length + 1];
-                Array.Copy(tagInfo.Identifier, rawArrayWithChangedEndian, tagInfo.Identifier.Length);
+                byte[] unsignedIdentifierBytes = new byte[tagInfo.Identifier.Length + 1];
+                Array.Copy(tagInfo.Identifier, unsignedIdentifierBytes, tagInfo.Identifier.Length);
                 // BigInteger reads the bytes little-endian. For example, identifier 01 02 becomes
                 // 01 02 00, which is 513.
-                System.Numerics.BigInteger mifareNumberInteger = new System.Numerics.BigInteger(rawArrayWithChangedEndian);
-                Callbacks.ShowcardRegistrationPage(mifareNumberInteger.ToString());
+                System.Numerics.BigInteger mifareNumberInteger = new System.Numerics.BigInteger(unsignedIdentifierBytes);
+                Callbacks.ShowCardRegistrationPage(mifareNumberInteger.ToString());
             }
         }
 
         public interface INFCCallback : IBaseCallback
         {
-            void ShowcardRegistrationPage(string mifareNumber);
+            void ShowCardRegistrationPage(string mifareNumber);
         }
     }
 }

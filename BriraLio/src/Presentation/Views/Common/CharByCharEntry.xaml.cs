@@ -31,13 +31,13 @@ namespace BriraLio.Presentation.Views.Common
             if (oldValue == newValue)
                 return;
             CharByCharEntry Control = (CharByCharEntry)bindable;
-            Control.RemoveEntrys();
-            Control.CreateEntrys(Control.Keyboard, Control.Count);
+            Control.RemoveEntries();
+            Control.CreateEntries(Control.Keyboard, Control.Count);
         }
 
         /// <summary>
         /// Zero, negative or null counts are rejected before the change callback runs, so
-        /// CreateEntrys always gets at least one box.
+        /// CreateEntries always gets at least one box.
         /// </summary>
         private static bool IsCountValidValue(BindableObject view, object value)
         {
@@ -53,7 +53,7 @@ namespace BriraLio.Presentation.Views.Common
             if (oldValue == newValue)
                 return;
             CharByCharEntry Control = (CharByCharEntry)bindable;
-            Control.UpdateEntrys(Control.Keyboard);
+            Control.UpdateEntries(Control.Keyboard);
         }
 
         public int Count
@@ -124,10 +124,10 @@ namespace BriraLio.Presentation.Views.Common
             InitializeComponent();
             // Builds the initial boxes from the default values, because the change callbacks do
             // not fire for defaults.
-            CreateEntrys(Keyboard, Count);
+            CreateEntries(Keyboard, Count);
         }
 
-        private void UpdateEntrys(Keyboard keyboard)
+        private void UpdateEntries(Keyboard keyboard)
         {
             foreach (View childView in Container.Children)
             {
@@ -138,7 +138,7 @@ namespace BriraLio.Presentation.Views.Common
             }
         }
 
-        private void RemoveEntrys()
+        private void RemoveEntries()
         {
             Container.Children.Clear();
         }
@@ -147,7 +147,7 @@ namespace BriraLio.Presentation.Views.Common
         /// Each box is linked to the next so a valid character moves focus forward; the last box
         /// has no successor and keeps focus.
         /// </summary>
-        private void CreateEntrys(Keyboard keyboard, int count)
+        private void CreateEntries(Keyboard keyboard, int count)
         {
             BorderedEntry previousEntry = null;
             for (int i = 0; i < count; i++)

@@ -35,9 +35,9 @@ namespace BriraLio.Presentation.Views.Common
                 typeof(LabeledDatePickerEntry),
                 new DatePickerEntry(),
                 BindingMode.OneWay,
-                propertyChanged: DataPickerEntryPropertyChange);
+                propertyChanged: DatePickerEntryPropertyChange);
 
-        static void DataPickerEntryPropertyChange(BindableObject bindable, object oldValue, object newValue)
+        static void DatePickerEntryPropertyChange(BindableObject bindable, object oldValue, object newValue)
         {
             if (oldValue == newValue) return;
             var entry = (LabeledDatePickerEntry)bindable;

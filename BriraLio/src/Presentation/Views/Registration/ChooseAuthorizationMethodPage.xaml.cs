@@ -32,7 +32,7 @@ namespace BriraLio.Presentation.Views.Registration
 
         private async void OnLoginByNFCClick(object sender, EventArgs args)
         {
-            await this.viewModel.OnNFCTClicked();
+            await this.viewModel.OnNFCClicked();
         }
 
         private async void OnLoginByFormClick(object sender, EventArgs args)

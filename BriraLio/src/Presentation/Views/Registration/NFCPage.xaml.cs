@@ -19,7 +19,7 @@ namespace BriraLio.Presentation.Views.Registration
             viewModel.UseNFC();
         }
 
-        public async void ShowcardRegistrationPage(string mifareNumber)
+        public async void ShowCardRegistrationPage(string mifareNumber)
         {
             await Navigation.PushAsync(new CardRegistrationPage(mifareNumber));
             // Removed only after the push, so going back from card registration skips this page.

@@ -27,7 +27,7 @@ namespace BriraLio.Data.Configurations.Card.Validators
             // the multiple-definition error first.
             OnlyOneSizeDefinitionRule(textField);
             TwoSizeParameterMustBeSetIfOneOfThemIsSetRule(textField);
-            SizeParametersMustBeGraterThenZeroIfExists(textField);
+            SizeParametersMustBeGreaterThanZeroIfExists(textField);
         }
 
         private void OnlyOneSizeDefinitionRule(TextField textField)
@@ -47,7 +47,7 @@ namespace BriraLio.Data.Configurations.Card.Validators
                 throw new WrongSizeException("Bad text size definition. If you define text size 'width' parameter, please set 'height' parameter too.");
         }
 
-        private void SizeParametersMustBeGraterThenZeroIfExists(TextField textField)
+        private void SizeParametersMustBeGreaterThanZeroIfExists(TextField textField)
         {
             // For example, width 5 with height -1 fails, while width 1 with height 1 passes.
             if (textField.Width != null && textField.Height != null

@@ -21,6 +21,6 @@ namespace BriraLio.Data.Database.Local.DAO
         /// <summary>
         /// Removes messages older than the given age.
         /// </summary>
-        Task DeleteOld(int maxMessageAged);
+        Task DeleteOld(int maxMessageAge);
     }
 }

@@ -88,12 +88,12 @@ namespace BriraLio.Data.Database.Local.DAO
         }
 
         /// <summary>
-        /// Deletes messages of all users sent at or before now minus maxMessageAged days; example:
+        /// Deletes messages of all users sent at or before now minus maxMessageAge days; example:
         /// 30 keeps only the last 30 days.
         /// </summary>
-        public async Task DeleteOld(int maxMessageAged)
+        public async Task DeleteOld(int maxMessageAge)
         {
-            var lastLeaveDate = DateTime.Now.AddDays(-maxMessageAged);
+            var lastLeaveDate = DateTime.Now.AddDays(-maxMessageAge);
             var databaseContext = new LocalDatabaseContext(_databasePath);
             IEnumerable<Message> recordsToDelete;
             try

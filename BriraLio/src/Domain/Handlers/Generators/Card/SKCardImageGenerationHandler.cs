@@ -62,16 +62,16 @@ namespace BriraLio.Domain.Handlers.Generators.Card
                 return;
 
             float? textDesiredWidth = null;
-            float? textDesiredHeigth = null;
+            float? textDesiredHeight = null;
 
             if (textField.Width != null)
                 textDesiredWidth = textField.Width;
 
             if (textField.Height != null)
-                textDesiredHeigth = textField.Height;
+                textDesiredHeight = textField.Height;
 
             // Position is the text baseline origin as SkiaSharp uses it, not the top-left corner.
-            using SKPaint paint = CreateSKPaintFrom(textField.Font, textDesiredWidth, textDesiredHeigth, textField.Text);
+            using SKPaint paint = CreateSKPaintFrom(textField.Font, textDesiredWidth, textDesiredHeight, textField.Text);
             canvas.DrawText(textField.Text, Convert.ToSingle(textField.Position.X), Convert.ToSingle(textField.Position.Y), paint);
         }
 
@@ -106,7 +106,7 @@ namespace BriraLio.Domain.Handlers.Generators.Card
         /// Default paint is filled, fake-bold and black. Without a font, the size stays at Skia's
         /// default and antialiasing stays off.
         /// </summary>
-        private SKPaint CreateSKPaintFrom(Models.Font font, float? textDesiredWidth, float? textDesiredHeigth, string text)
+        private SKPaint CreateSKPaintFrom(Models.Font font, float? textDesiredWidth, float? textDesiredHeight, string text)
         {
             SKPaint paint = new SKPaint
             {
@@ -131,7 +131,7 @@ namespace BriraLio.Domain.Handlers.Generators.Card
                     // starts at the desired width and drops by 0.1 each step until the measured
                     // bounds fit both the desired width and height, or the target falls to 1.
                     // Example: text that measures 50 at size 12 with a target of 100 gets size 24.
-                    if (textDesiredHeigth != null && textDesiredWidth != null)
+                    if (textDesiredHeight != null && textDesiredWidth != null)
                     {
                         SKRect sizeOfText = new SKRect();
 
@@ -140,7 +140,7 @@ namespace BriraLio.Domain.Handlers.Generators.Card
                             paint.TextSize = i * paint.TextSize / paint.MeasureText(text);
                             paint.MeasureText(text, ref sizeOfText);
 
-                            if (sizeOfText.Width <= textDesiredWidth && sizeOfText.Height <= textDesiredHeigth)
+                            if (sizeOfText.Width <= textDesiredWidth && sizeOfText.Height <= textDesiredHeight)
                             {
                                 break;
                             }

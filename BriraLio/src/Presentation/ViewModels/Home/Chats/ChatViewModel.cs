@@ -170,11 +170,11 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
         public async void OnTakePhotoButtonClick()
         {
             var storageReadPermission = await Permissions.RequestAsync<Permissions.StorageRead>();
-            var storageWrittePermission = await Permissions.RequestAsync<Permissions.StorageWrite>();
+            var storageWritePermission = await Permissions.RequestAsync<Permissions.StorageWrite>();
             var cameraPermission = await Permissions.RequestAsync<Permissions.Camera>();
             // All three permissions are requested one after another. The same alert also appears
             // when no logged user has been loaded yet.
-            if (storageReadPermission == PermissionStatus.Granted && storageWrittePermission == PermissionStatus.Granted && cameraPermission == PermissionStatus.Granted && loggedUserId.HasValue)
+            if (storageReadPermission == PermissionStatus.Granted && storageWritePermission == PermissionStatus.Granted && cameraPermission == PermissionStatus.Granted && loggedUserId.HasValue)
             {
                 await RunOnceOnNewThread(
                     action: async () =>
@@ -271,9 +271,9 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
         public async void OnAttachmentButtonClick()
         {
             var storageReadPermission = await Permissions.RequestAsync<Permissions.StorageRead>();
-            var storageWrittePermission = await Permissions.RequestAsync<Permissions.StorageWrite>();
+            var storageWritePermission = await Permissions.RequestAsync<Permissions.StorageWrite>();
             // Only storage permissions are needed to pick from the gallery.
-            if (storageReadPermission == PermissionStatus.Granted && storageWrittePermission == PermissionStatus.Granted && loggedUserId.HasValue)
+            if (storageReadPermission == PermissionStatus.Granted && storageWritePermission == PermissionStatus.Granted && loggedUserId.HasValue)
             {
                 await RunOnceOnNewThread(
                     async () =>
@@ -426,7 +426,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                     // The message Content is used as the key for the picture lookup. Pictures are
                     // loaded one after another, and a null result leaves the Image of that message
                     // unset.
-                    var image = await useCaseFactory.LoadPictureForMessageUseCaseUseCase(message.Content).Use();
+                    var image = await useCaseFactory.LoadPictureForMessageUseCase(message.Content).Use();
                     if (image != null)
                     {
                         message.Image = (SKBitmapImageSource)SKBitmap.Decode(image.Data);
@@ -435,7 +435,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
             }
         }
 
-        public void MarkAsReadedMessageNotReadedCounter()
+        public void ResetUnreadMessagesCounter()
         {
             // Nothing is reset until Init has loaded a logged user.
             if (loggedUserId.HasValue)

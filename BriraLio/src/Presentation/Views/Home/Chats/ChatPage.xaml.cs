@@ -91,7 +91,7 @@ namespace BriraLio.Presentation.Views.Home.Chats
             base.OnDisappearing();
             // Marking messages as read runs on every disappearance, including when another page is
             // pushed over this one.
-            viewModel.MarkAsReadedMessageNotReadedCounter();
+            viewModel.ResetUnreadMessagesCounter();
         }
     }
 }

@@ -13,7 +13,7 @@ namespace BriraLio.Domain.Handlers.Generators.Card.Mappers
         /// If the resource cannot be found or loaded, the stream is null. Such a field is skipped
         /// when the card is drawn.
         /// </summary>
-        public ImageField From(Data.Configurations.Card.Models.ImageField imageField, string imageResourdeID)
+        public ImageField From(Data.Configurations.Card.Models.ImageField imageField, string imageResourceID)
         {
             Stream streamFromResourceID = null;
 
@@ -21,7 +21,7 @@ namespace BriraLio.Domain.Handlers.Generators.Card.Mappers
             {
                 // The resource is looked up in the calling assembly, so this must be called from
                 // the assembly that holds the image.
-                streamFromResourceID = Assembly.GetCallingAssembly().GetManifestResourceStream(imageResourdeID);
+                streamFromResourceID = Assembly.GetCallingAssembly().GetManifestResourceStream(imageResourceID);
             }
             catch (System.Exception)
             {

@@ -15,13 +15,13 @@ namespace BriraLio.Domain.UseCases
     /// Returns a message picture from the local cache, downloading and caching it when it is
     /// missing or empty.
     /// </summary>
-    public sealed class LoadPictureForMessageUseCaseUseCase : UseCase<Task<Image>>
+    public sealed class LoadPictureForMessageUseCase : UseCase<Task<Image>>
     {
         private readonly Repository<BriraLioAPI> apiRepository;
         private readonly Repository<LocalDatabase> localDatabaseRepository;
         private readonly string pictureName;
 
-        public LoadPictureForMessageUseCaseUseCase(
+        public LoadPictureForMessageUseCase(
             Repository<BriraLioAPI> apiRepository,
             Repository<LocalDatabase> localDatabaseRepository,
             string pictureName)

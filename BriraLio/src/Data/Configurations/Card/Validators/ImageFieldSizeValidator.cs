@@ -8,7 +8,7 @@ namespace BriraLio.Data.Configurations.Card.Validators
     /// Checks that each image field has either both width and height or neither, and that both are
     /// at least 1.
     /// </summary>
-    public sealed class ImageTextSizeValidator : IValidator<Models.Configuration>
+    public sealed class ImageFieldSizeValidator : IValidator<Models.Configuration>
     {
         public void IsNotValid(Models.Configuration data)
         {
@@ -26,7 +26,7 @@ namespace BriraLio.Data.Configurations.Card.Validators
         {
             // The pair check runs first, so the positive check only ever sees both values set.
             TwoSizeParameterMustBeSetIfOneOfThemIsSetRule(imageField);
-            SizeParametersMustBeGraterThenZeroIfExists(imageField);
+            SizeParametersMustBeGreaterThanZeroIfExists(imageField);
         }
 
         private void TwoSizeParameterMustBeSetIfOneOfThemIsSetRule(ImageField imageField)
@@ -39,7 +39,7 @@ namespace BriraLio.Data.Configurations.Card.Validators
                 throw new WrongSizeException("Bad image size definition. If you define text size 'width' parameter, please set 'height' parameter too.");
         }
 
-        private void SizeParametersMustBeGraterThenZeroIfExists(ImageField imageField)
+        private void SizeParametersMustBeGreaterThanZeroIfExists(ImageField imageField)
         {
             // Both values must be at least 1; for example, width 0 with height 10 is rejected.
             if (imageField.Width != null && imageField.Height != null

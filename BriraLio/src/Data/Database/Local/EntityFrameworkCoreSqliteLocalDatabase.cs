@@ -6,11 +6,11 @@ namespace BriraLio.Data.Database.Local
     /// Each getter returns a new DAO bound to the same database path. DAOs share no state through
     /// this class.
     /// </summary>
-    public class EntityFrameworkCoreLiteLocalDatabase : LocalDatabase
+    public class EntityFrameworkCoreSqliteLocalDatabase : LocalDatabase
     {
         private string _databasePath;
 
-        public EntityFrameworkCoreLiteLocalDatabase(string databasePath) : base()
+        public EntityFrameworkCoreSqliteLocalDatabase(string databasePath) : base()
         {
             _databasePath = databasePath; 
         }

@@ -12,11 +12,11 @@ namespace BriraLio.Domain.UseCases
     /// <summary>
     /// Returns the stored reductions whose ids are listed on the signed-in user.
     /// </summary>
-    public class LoadAllUserReductionsUserUseCase : UseCase<Task<List<Reduction>>>
+    public class LoadAllUserReductionsUseCase : UseCase<Task<List<Reduction>>>
     {
         private readonly Repository<LocalDatabase> localDatabaseRepository;
 
-        public LoadAllUserReductionsUserUseCase(Repository<LocalDatabase> localDatabaseRepository)
+        public LoadAllUserReductionsUseCase(Repository<LocalDatabase> localDatabaseRepository)
         {
             this.localDatabaseRepository = localDatabaseRepository;
         }

@@ -12,7 +12,7 @@ namespace BriraLio.Presentation.ViewModels.Common
     /// <summary>
     /// Field entry that reports a bool flag as a number.
     /// </summary>
-    public sealed class BaseMifareUsedFieldEntry : Presentation.Views.Common.IFieldEntry
+    public sealed class MifareUsedFieldEntry : Presentation.Views.Common.IFieldEntry
 	{
 		private readonly bool mifareUsed;
 
@@ -26,7 +26,7 @@ namespace BriraLio.Presentation.ViewModels.Common
 		/// <summary>
 		/// FieldName defaults to "MifareUsed" and can be replaced later through the setter.
 		/// </summary>
-		public BaseMifareUsedFieldEntry(bool mifareUsed, string fieldName = "MifareUsed")
+		public MifareUsedFieldEntry(bool mifareUsed, string fieldName = "MifareUsed")
 		{
 			this.FieldName = fieldName;
 			this.mifareUsed = mifareUsed;
