@@ -1,5 +1,6 @@
 using System;
 using BriraLio.Data;
+using BriraLio.Configurations;
 using BriraLio.Domain.Repositories;
 using BriraLio.Domain.Services;
 using BriraLio.Domain.UseCases;
@@ -83,7 +84,7 @@ namespace BriraLio
 
             // Runs in the constructor, so the repositories exist before OnStart calls
             // UpdateUseCases.
-            RepositoryFactory.Init(databasePath, "Configurations\\image_configutation.json");
+            RepositoryFactory.Init(databasePath, BuildConfig.IMAGE_CONFIGURATION_FILE_PATH);
 
             Initializer.Initialize(false, false);
             // The bar colours come from AppResource, loaded by InitializeComponent above; both

@@ -64,7 +64,7 @@ namespace BriraLio.Domain.Mappers
         private static string GetFunctionButtonLink(Responses.ConfigResponse.FunctionButton functionButton) => functionButton.Link == null ?
                                                                                                                               functionButton.Id switch
                                                                                                                             {
-                                                                                                                                  8 => "https://city.example/category/aktualnosci/",
+                                                                                                                                  Models.FunctionButtonTypes.NEWS => "https://city.example/category/aktualnosci/",
                                                                                                                                   _ => null
                                                                                                                               }
                                                                                 : functionButton.Link;

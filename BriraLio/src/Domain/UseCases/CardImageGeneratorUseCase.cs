@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using BriraLio.Configurations;
 using BriraLio.Data.Base;
 using BriraLio.Data.Configurations.Card;
 using BriraLio.Data.Configurations.Card.Enums;
@@ -70,10 +71,10 @@ namespace BriraLio.Domain.UseCases {
                         {
                             // UWP keeps pictures in app data and other platforms in MyDocuments.
                             // These paths must match where the picture is saved.
-                            var pathDevices = Device.RuntimePlatform == "UWP" ? System.IO.Path.Combine(FileSystem.AppDataDirectory, "picture") : System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "picture");
+                            var pathDevices = Device.RuntimePlatform == Device.UWP ? System.IO.Path.Combine(FileSystem.AppDataDirectory, "picture") : System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "picture");
                             // With no user the name becomes "picture_", because a null Id
                             // interpolates as empty.
-                            var pathDevicesWithUser = Device.RuntimePlatform == "UWP" ? System.IO.Path.Combine(FileSystem.AppDataDirectory, $"picture_{user?.Id}") : System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), $"picture_{user?.Id}");
+                            var pathDevicesWithUser = Device.RuntimePlatform == Device.UWP ? System.IO.Path.Combine(FileSystem.AppDataDirectory, $"picture_{user?.Id}") : System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), $"picture_{user?.Id}");
 
                             // A logged-in user claims an unassigned "picture". It is moved to that
                             // user's name only if none exists yet; otherwise it is deleted and the
@@ -101,7 +102,7 @@ namespace BriraLio.Domain.UseCases {
                     case ImageFieldType.FAMILY_PLUS_BADGE:
                         // Either family reduction gives the same badge.
                         if (user != null && user.UserReductionIds != null && user.UserReductionIds.Exists((id) => id == FAMILY_3_PLUS_REDUCTION_ID || id == FAMILY_4_PLUS_REDUCTION_ID)) {
-                            cardImageBuilder.AddImageField(imageFieldMapper.From(imageField, "Resources\\Images\\Card\\Decorations\\card_family_plus_badge.png"));
+                            cardImageBuilder.AddImageField(imageFieldMapper.From(imageField, BuildConfig.CARD_FAMILY_PLUS_BADGE_FILE_PATH));
                         }
                         break;
                     case ImageFieldType.SENIOR_BADGE:
@@ -109,7 +110,7 @@ namespace BriraLio.Domain.UseCases {
                         // never appear together.
                         if (user != null && user.UserReductionIds != null && user.UserReductionIds.Exists((id) => id == SENIOR_REDUCTION_ID) &&
                             !user.UserReductionIds.Exists((id) => id == FAMILY_3_PLUS_REDUCTION_ID || id == FAMILY_4_PLUS_REDUCTION_ID)) {
-                            cardImageBuilder.AddImageField(imageFieldMapper.From(imageField, "Resources\\Images\\Card\\Decorations\\card_senior_badge.png"));
+                            cardImageBuilder.AddImageField(imageFieldMapper.From(imageField, BuildConfig.CARD_SENIOR_BADGE_FILE_PATH));
                         }
                         break;
                 }

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using BriraLio.Configurations;
 using BriraLio.Data.API.BriraLioAPI;
 using BriraLio.Data.API.BriraLioAPI.Args;
 using BriraLio.Data.API.BriraLioAPI.Responses;
@@ -52,7 +53,7 @@ namespace BriraLio.Domain.UseCases
             // Every picture is uploaded under the fixed file name "phone.jpg", whatever its actual
             // format.
             return await apiRepository.GetResource()
-                                .SendPicture(new SendPictureArgs(token, picture, "phone.jpg", messageType));
+                                .SendPicture(new SendPictureArgs(token, picture, BuildConfig.CHAT_MESSAGE_SEND_PICTURE_NAME, messageType));
         }
 
         private async Task<SendMessageResponse> SendTextMessage(string token, int messageType,

@@ -3,6 +3,7 @@ using BriraLio.Data.API.BriraLioAPI.Args;
 using static BriraLio.Data.API.BriraLioAPI.Args.LoginUserArgs;
 using BriraLio.Data.API.BriraLioAPI.Builders;
 using BriraLio.Data.API.BriraLioAPI.Responses;
+using BriraLio.Configurations;
 using BriraLio.Data.Base;
 using BriraLio.Data.Database.Local;
 using BriraLio.Data.Database.Local.Entities;
@@ -115,7 +116,7 @@ namespace BriraLio.Domain.UseCases
                 catch(HttpRequestException)
                 {
                     Device.BeginInvokeOnMainThread(
-                        () => { Application.Current.MainPage.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij"); });
+                        () => { Application.Current.MainPage.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij"); });
                     throw;
                 }
                 catch(ApiException exception)
@@ -211,7 +212,7 @@ namespace BriraLio.Domain.UseCases
 
             // On UWP the picture is stored in the app data directory. Other platforms use
             // MyDocuments, with the same picture_{Id} name.
-            if(Device.RuntimePlatform == "UWP")
+            if(Device.RuntimePlatform == Device.UWP)
             {
                 filename = Path.Combine(FileSystem.AppDataDirectory, $"picture_{localUser.Id}");
             }

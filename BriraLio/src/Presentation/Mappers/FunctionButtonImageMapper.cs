@@ -62,43 +62,43 @@ namespace BriraLio.Presentation.Mappers
         {
             switch (functionButton.Type)
             {
-                case 1:
+                case FunctionButtonTypes.CHATS:
                     functionButton.Image = "ic_messages";
                     break;
-                case 2:
+                case FunctionButtonTypes.HISTORY:
                     functionButton.Image = "ic_warsaw_public_transport";
                     break;
-                case 3:
+                case FunctionButtonTypes.BIKES:
                     functionButton.Image = "ic_bicycles";
                     break;
-                case 4:
+                case FunctionButtonTypes.PARKING:
                     functionButton.Image = "ic_parking";
                     break;
-                case 7:
+                case FunctionButtonTypes.LOCATION_OF_ZTM_VEHICLES:
                     functionButton.Image = "ic_warsaw_public_transport";
                     break;
-                case 8:
+                case FunctionButtonTypes.NEWS:
                     functionButton.Image = "ic_news_button";
                     break;
-                case 5:
+                case FunctionButtonTypes.E_PODROZNIK_TIMETABLE:
                     functionButton.Image = "ic_e_podroznik";
                     break;
-                case 9:
+                case FunctionButtonTypes.WARSAW_ZTM_TIMETABLE:
                     functionButton.Image = "ic_warsaw_public_transport";
                     break;
-                case 10:
+                case FunctionButtonTypes.BUS_RIDE:
                     functionButton.Image = "ic_bus_ride";
                     break;
                 default:
                     switch (functionButton.Kind)
                     {
-                        case 2:
+                        case FunctionButtonKinds.URL:
                             functionButton.Image = ImageURL(functionButton);
                             break;
-                        case 3:
+                        case FunctionButtonKinds.APP:
                             functionButton.Image = ImageAPP(functionButton);
                             break;
-                        case 4:
+                        case FunctionButtonKinds.BUTTONS_GROUP:
                             // Kind 4 shows the group icon, except type 1014, which takes its own
                             // app icon.
                             if (functionButton.Type == 1014) functionButton.Image = ImageAPP(functionButton);

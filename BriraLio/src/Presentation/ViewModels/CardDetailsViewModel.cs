@@ -1,4 +1,5 @@
 using BriraLio.Data.Database.Local.Entities;
+using BriraLio.Configurations;
 using BriraLio.Domain.UseCases;
 using BriraLio.Presentation.ViewModels.Base;
 using BriraLio.Presentation.ViewModels.Exceptions;
@@ -25,7 +26,7 @@ namespace BriraLio.Presentation.ViewModels
 
             // Without this subscription the card would keep showing the previous user after a
             // switch on the card list page.
-            MessagingCenter.Subscribe<CardsListPage>(this, "MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE", (sender) =>
+            MessagingCenter.Subscribe<CardsListPage>(this, App.MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE, (sender) =>
             {
                 InitCardDetails();
             });
@@ -34,7 +35,7 @@ namespace BriraLio.Presentation.ViewModels
         /// <summary>
         /// Unsubscribes only when the finalizer runs, so the handler can still fire until then.
         /// </summary>
-        ~CardDetailsViewModel() => MessagingCenter.Unsubscribe<CardsListPage>(this, "MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE");
+        ~CardDetailsViewModel() => MessagingCenter.Unsubscribe<CardsListPage>(this, App.MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE);
 
         private async void InitCardDetails()
         {
@@ -45,8 +46,7 @@ namespace BriraLio.Presentation.ViewModels
                 // handler clears the database and closes the app.
                 if (user is null) throw new NoLoginUserException("Impossible! No logged in user. Need to restart an application!");
 
-                var path = @"Resources\Images\Card\Front\card_front.jpg";
-                return await new UseCaseFactory().CardImageGeneratorUseCase(user, path).Use();
+                return await new UseCaseFactory().CardImageGeneratorUseCase(user, BuildConfig.CARD_FRONT_IMAGE_FILE_PATH).Use();
             },
             async (cardFrontImage) =>
             {

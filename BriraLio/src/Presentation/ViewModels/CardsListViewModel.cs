@@ -1,4 +1,5 @@
 using BriraLio.Data.Database.Local.Entities;
+using BriraLio.Configurations;
 using BriraLio.Domain.Models;
 using BriraLio.Domain.UseCases;
 using BriraLio.Presentation.ViewModels.Base;
@@ -101,7 +102,7 @@ namespace BriraLio.Presentation.ViewModels
             {
                 // Each user's card image is generated in turn, so load time grows with the number
                 // of users.
-                var cardFrontImage = await useCaseFactory.CardImageGeneratorUseCase(user, @"Resources\Images\Card\Front\card_front.jpg").Use();
+                var cardFrontImage = await useCaseFactory.CardImageGeneratorUseCase(user, BuildConfig.CARD_FRONT_IMAGE_FILE_PATH).Use();
 
                 SKBitmapImageSource userCardFrontImageSource = (SKBitmapImageSource)cardFrontImage;
 

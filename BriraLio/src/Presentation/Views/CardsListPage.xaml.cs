@@ -32,7 +32,7 @@ namespace BriraLio.Presentation.Views {
 
         protected override void OnDisappearing() {
             // Tells subscribers to refresh the notification button whenever this page is left.
-            MessagingCenter.Send(this, "MESSAGE_NOTIFICATION_BUTTON_REFRESH_MESSAGE");
+            MessagingCenter.Send(this, App.MESSAGE_NOTIFICATION_BUTTON_REFRESH_MESSAGE);
             base.OnDisappearing();
         }
 
@@ -68,7 +68,7 @@ namespace BriraLio.Presentation.Views {
                             // The user-changed message is sent on the main thread once LoginUser
                             // completes, whether or not the switch succeeded.
                             await LoginUser(item).ContinueWith(async t => {
-                                MessagingCenter.Send(this, "MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE");
+                                MessagingCenter.Send(this, App.MESSAGE_NOTIFICATION_USER_CHANGED_MESSAGE);
                             }, TaskScheduler.FromCurrentSynchronizationContext());
                         }
                     }

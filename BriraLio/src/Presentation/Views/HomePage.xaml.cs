@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using BriraLio.Configurations;
 using BriraLio.Domain.Services;
 using BriraLio.Presentation.Views.Home.Chats;
 using System.Threading.Tasks;
@@ -18,7 +19,7 @@ namespace BriraLio.Presentation.Views
             BindingContext = viewModel = new ViewModels.HomeViewModel(this);
 
             //Ouvindo as notificações PUSH
-            MessagingCenter.Subscribe<HomePage>(this, "MESSAGE_NOTIFICATION_PUSH_OPENED", async (HomePage sender) => {
+            MessagingCenter.Subscribe<HomePage>(this, App.MESSAGE_NOTIFICATION_PUSH_OPENED, async (HomePage sender) => {
 
                 // Se a HomePage foi carregada (importante para não tentar fazer um push de página em uma página que não foi carregada)
                 if (App.HomePageIsLoaded)
@@ -38,7 +39,7 @@ namespace BriraLio.Presentation.Views
                             await Navigation.PushAsync(chatsMainPage);
 
                             //Caso seja iOS (para garantir que a página tenha aparecido antes de executar o método abaixo
-                            if (Device.RuntimePlatform == "iOS")
+                            if (Device.RuntimePlatform == Device.iOS)
                             {
                                 await Task.Delay(100);
                             }
@@ -48,15 +49,15 @@ namespace BriraLio.Presentation.Views
                             {
                                 // A group id of "0" opens chat 2, and every other non-empty id
                                 // opens chat 4.
-                                chatsMainPage.OpenChat(2);
+                                chatsMainPage.OpenChat(BuildConfig.PUSH_SHOW_MESSAGE_TYPE_DEFAULT);
                             }
                             else
                             {
-                                chatsMainPage.OpenChat(4);
+                                chatsMainPage.OpenChat(BuildConfig.PUSH_SHOW_MESSAGE_TYPE_ID);
                             }
 
                             //Caso seja iOS (para garantir que a página tenha aparecido antes de executar o método abaixo
-                            if (Device.RuntimePlatform == "iOS")
+                            if (Device.RuntimePlatform == Device.iOS)
                             {
                                 await Task.Delay(100);
                             }
@@ -78,12 +79,12 @@ namespace BriraLio.Presentation.Views
             App.HomePageLoaded = this;
             // The message is sent right after subscribing, so a group id stored before this page
             // existed is handled as soon as the page is built.
-            MessagingCenter.Send<HomePage>(this, "MESSAGE_NOTIFICATION_PUSH_OPENED");
+            MessagingCenter.Send<HomePage>(this, App.MESSAGE_NOTIFICATION_PUSH_OPENED);
         }
 
         ~HomePage()
         {
-            MessagingCenter.Unsubscribe<HomePage>(this, "MESSAGE_NOTIFICATION_PUSH_OPENED");
+            MessagingCenter.Unsubscribe<HomePage>(this, App.MESSAGE_NOTIFICATION_PUSH_OPENED);
         }
 
         protected override void OnAppearing()

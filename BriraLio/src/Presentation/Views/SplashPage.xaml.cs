@@ -84,7 +84,7 @@ namespace BriraLio.Presentation.Views
             }
             // On UWP the card list is pushed onto the current navigation stack, which needs this
             // page to be hosted in a NavigationPage. Elsewhere the shell replaces the root page.
-            if (Device.RuntimePlatform == "UWP")
+            if (Device.RuntimePlatform == Device.UWP)
                 await Navigation.PushAsync(new CardsListPage());
             else Application.Current.MainPage = new ShellPage();
         }

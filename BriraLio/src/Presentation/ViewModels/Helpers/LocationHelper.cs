@@ -1,4 +1,5 @@
 using Microsoft.AppCenter.Crashes;
+using BriraLio.Configurations;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
@@ -42,8 +43,8 @@ namespace BriraLio.Presentation.ViewModels.Helpers
                 if (location == null)
                     location = new Location
                     {
-                        Longitude = 21.0239303,
-                        Latitude = 52.0702051
+                        Longitude = BuildConfig.CITY_LONGITUDE,
+                        Latitude = BuildConfig.CITY_LATITUDE
                     };
                 else {
                     // A fix 90 minutes old gives 1.5 hours, which is over 1, so it is replaced by
@@ -52,8 +53,8 @@ namespace BriraLio.Presentation.ViewModels.Helpers
                     if (isMoreThan1HourOld) {
                         location = new Location
                         {
-                            Longitude = 21.0239303,
-                            Latitude = 52.0702051
+                            Longitude = BuildConfig.CITY_LONGITUDE,
+                            Latitude = BuildConfig.CITY_LATITUDE
                         };
                     }
 

@@ -1,4 +1,5 @@
 using System;
+using BriraLio.Configurations;
 using BriraLio.Data.Database.Local.Entities;
 using BriraLio.Domain.UseCases;
 using BriraLio.Presentation.ViewModels.Base;
@@ -26,11 +27,9 @@ namespace BriraLio.Presentation.ViewModels.Home
 
                 // Code 39 is used, so the text must contain only characters that Code 39 can
                 // encode.
-                ZXing.BarcodeFormat choosenFormat = ZXing.BarcodeFormat.CODE_39;
-
                 // The image is set before the text change is announced, so listeners see a
                 // matching image.
-                BarCodeImageSource = BarCodeHelper.GenerateBarCodeImageSource(_barcodetext, choosenFormat);
+                BarCodeImageSource = BarCodeHelper.GenerateBarCodeImageSource(_barcodetext, BuildConfig.USER_BARCODE_FORMAT);
                 OnPropertyChanged("BarCodeText");
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
+using BriraLio.Configurations;
 using BriraLio.Data.API.BriraLioAPI.Responses;
 using BriraLio.Data.Database.Local.Entities;
 using BriraLio.Domain.UseCases;
@@ -56,7 +57,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
                 {
                     if (exception is HttpRequestException)
                     {
-                        await Callbacks.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij");
+                        await Callbacks.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij");
                     }
                     //user api exception not 200 ok, because indication of error
                     else if (exception is ApiException)
@@ -128,7 +129,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
                 {
                     if (exception is HttpRequestException)
                     {
-                        await Callbacks.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij");
+                        await Callbacks.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij");
                     }
                     //user api exception not 200 ok, because indication of error
                     else if (exception is ApiException apiException)

@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using BriraLio.Configurations;
 using BriraLio.Domain.UseCases;
 using BriraLio.Presentation.ViewModels.Base;
 using Microsoft.AppCenter.Crashes;
@@ -48,7 +49,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
                 {
                     if (exception is HttpRequestException)
                     {
-                        await Callbacks.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij");
+                        await Callbacks.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij");
                     }
                     //user api exception not 200 ok, because indication of error
                     else if (exception is ApiException || exception is NullReferenceException)
@@ -68,7 +69,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
 
                     // The NFC option is offered only where NFC is supported and the platform is
                     // not iOS.
-                    if (CrossNFC.IsSupported && Device.RuntimePlatform != "iOS")
+                    if (CrossNFC.IsSupported && Device.RuntimePlatform != Device.iOS)
                     {
                         Callbacks.ShowManualAndNFCLoginScreen();
                     }

@@ -173,7 +173,7 @@ namespace BriraLio.Presentation.Views.Common
             entry.MaxLength = 1;
             entry.HorizontalTextAlignment = TextAlignment.Center;
             entry.Keyboard = keyboard;
-            if (Device.RuntimePlatform == "UWP")
+            if (Device.RuntimePlatform == Device.UWP)
                 entry.WidthRequest = 40;
             else
                 entry.WidthRequest = 30;

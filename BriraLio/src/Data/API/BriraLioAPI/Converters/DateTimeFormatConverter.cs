@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using BriraLio.Data.API.BriraLioAPI.Formats;
 using System;
 using System.Globalization;
 
@@ -15,12 +16,12 @@ namespace BriraLio.Data.API.BriraLioAPI.Converters
         {
             // Tokens that are not strings, including null, go straight to the base converter.
             if ((reader.Value is string))
-                if(DateTimeFormat == "yyyy-MM-dd HH:mm:ss")
+                if(DateTimeFormat == DateFormats.BASE_DATETIME_FORMAT)
                 {
                     // Full date-time text is tried first. Date-only text parses to midnight, so it
                     // always gets the one-second shift below.
                     if (DateTime.TryParseExact((string)reader.Value, DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var result) ||
-                        DateTime.TryParseExact((string)reader.Value, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                        DateTime.TryParseExact((string)reader.Value, DateFormats.BASE_DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                     {
                         // ak je cas 0:0:0, posun ho o jednu sekundu
                         if (result.Hour == 0 && result.Minute == 0 && result.Second == 0 && result.Millisecond == 0)

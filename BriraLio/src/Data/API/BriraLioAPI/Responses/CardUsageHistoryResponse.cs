@@ -1,4 +1,5 @@
 using BriraLio.Data.API.BriraLioAPI.Converters;
+using BriraLio.Data.API.BriraLioAPI.Formats;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ namespace BriraLio.Data.API.BriraLioAPI.Responses
             /// will not match it.
             /// </summary>
             [JsonProperty("Datetime")]
-            [JsonConverter(typeof(DateTimeFormatConverter), "yyyy-MM-dd HH:mm:ss")]
+            [JsonConverter(typeof(DateTimeFormatConverter), DateFormats.BASE_DATETIME_FORMAT)]
             public DateTime? Datetime { get; set; } = null;
 
             [JsonProperty("MifareNumber")]

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using BriraLio.Configurations;
 using BriraLio.Data.Database.Local.Entities;
 using BriraLio.Domain.Models;
 using Message = BriraLio.Domain.Models.Message;
@@ -112,8 +113,8 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                 {
                     Directory = "MelsariaPhotos",
                     Name = $"{DateTime.Now:yyyyMMdd_HHmmss}.jpg",
-                    CompressionQuality = 90,
-                    MaxWidthHeight = 400,
+                    CompressionQuality = BuildConfig.CHAT_MESSAGE_PICTURE_COMPRESSION_QUALITY,
+                    MaxWidthHeight = BuildConfig.CHAT_MESSAGE_PICTURE_MAX_WIDTH_OR_HEIGHT,
                     PhotoSize = PhotoSize.MaxWidthHeight
                 };
                 if (Device.RuntimePlatform == Device.iOS)
@@ -156,7 +157,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                         // As for a picked image: the alert is posted to the main thread and the
                         // exception is rethrown.
                         Device.BeginInvokeOnMainThread(() => {
-                            Application.Current.MainPage.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij");
+                            Application.Current.MainPage.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij");
                         });
                         throw;
                     }
@@ -228,8 +229,8 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                 }
                 photo = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
                 {
-                    CompressionQuality = 90,
-                    MaxWidthHeight = 400,
+                    CompressionQuality = BuildConfig.CHAT_MESSAGE_PICTURE_COMPRESSION_QUALITY,
+                    MaxWidthHeight = BuildConfig.CHAT_MESSAGE_PICTURE_MAX_WIDTH_OR_HEIGHT,
                     PhotoSize = PhotoSize.MaxWidthHeight
                 });
                 if (photo != null)
@@ -256,7 +257,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                         catch (HttpRequestException)
                         {
                             Device.BeginInvokeOnMainThread(() => {
-                                Application.Current.MainPage.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij");
+                                Application.Current.MainPage.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij");
                             });
                             // The alert is posted to the main thread, and the exception is
                             // rethrown so the caller still sees the send as failed.
@@ -337,7 +338,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
                      catch (HttpRequestException)
                      {
                          Device.BeginInvokeOnMainThread(() => {
-                             Application.Current.MainPage.DisplayAlert("Błąd", "Brak dostępu do Internetu! Spróbuj wysłać wiadomość później!", "Zamknij");
+                             Application.Current.MainPage.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij");
                          });
                          throw;
                      }
@@ -442,7 +443,7 @@ namespace BriraLio.Presentation.ViewModels.Home.Chats
             {
                 // The key is the message type id and the user id joined by a bar, for example
                 // "7|42" for type 7 and user 42. The stored value is reset to 0.
-                Preferences.Set(Convert.ToString(messageType.Id) + "|" + Convert.ToString(loggedUserId), 0);
+                Preferences.Set(UpdateMessagesUseCase.UnreadCounterKey(messageType.Id, loggedUserId), 0);
             }
         }
 
