@@ -109,7 +109,7 @@ namespace BriraLio
             if (DeviceInfo.Platform == DevicePlatform.Android)
             {
                 // App Center starts only on Android, with the user ID taken from IAppInfoService.
-                AppCenter.Start($"{APPCENTER_SECRET}", typeof(Analytics), typeof(Crashes), typeof(Distribute));
+                AppCenter.Start(APPCENTER_SECRET, typeof(Analytics), typeof(Crashes), typeof(Distribute));
                 AppCenter.SetUserId(appInfoService.GetAppID());
                 Analytics.SetEnabledAsync(true);
                 Crashes.SetEnabledAsync(true);

@@ -42,7 +42,7 @@ namespace BriraLio.Domain.Mappers
             {
                 Name = functionButton.Name,
                 IsEnabled = true,
-                Type = functionButton.Type == null ? -1 : Convert.ToInt64(functionButton.Type),
+                Type = functionButton.Type ?? -1,
                 Link = functionButton.Link,
                 ParentID = functionButton.ParentID,
                 Kind = functionButton.Kind,

@@ -24,9 +24,9 @@ namespace BriraLio.Domain.Mappers
                 DateSent = message.DateSent,
                 DateRead = message.DateRead,
                 Id = message.Id,
-                IsPicture = message.IsPicture == 1 ? true : false,
+                IsPicture = message.IsPicture == 1,
                 MessageType = message.MessageType,
-                SentByGov = message.SentByGov == 1 ? true : false,
+                SentByGov = message.SentByGov == 1,
                 UserId = loggedUserId,
             };
             return entityMessage;

@@ -22,7 +22,7 @@ namespace BriraLio.Domain.Mappers
                 ValidTo = reduction?.ValidTo,
                 Value = reduction?.Value,
 
-                ReductionsValidityVisible = configResponse.ReductionsValidityVisible != null ? configResponse.ReductionsValidityVisible : true,
+                ReductionsValidityVisible = configResponse.ReductionsValidityVisible ?? true,
             };
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace BriraLio.Domain.Mappers
         /// </summary>
         public static IEnumerable<Reduction> Map(List<Data.API.BriraLioAPI.Responses.ConfigResponse.Reduction> reductions, Data.API.BriraLioAPI.Responses.ConfigResponse configResponse)
         {
-            if (reductions == null || (reductions?.Count() ?? 0) < 1)
+            if (reductions == null || reductions.Count() < 1)
                 return new List<Reduction>(0);
 
             return (from reduction in reductions

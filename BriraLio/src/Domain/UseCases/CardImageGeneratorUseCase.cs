@@ -133,7 +133,7 @@ namespace BriraLio.Domain.UseCases {
                         break;
                     case TextFieldType.USER_CARD_NUMBER:
                         // Empty when there is no card or no card number.
-                        cardImageBuilder.AddTextField(textFieldMapper.From(fontAttributeMapper, textField, user.Card != null && user.Card.CardNumber != null ? user.Card.CardNumber ?? "" : "") );
+                        cardImageBuilder.AddTextField(textFieldMapper.From(fontAttributeMapper, textField, user.Card?.CardNumber ?? "") );
                         break;
                     case TextFieldType.USER_FULLNAME:
                         // No null fallback here: FirstName "A" with a null LastName prints "A ".
@@ -148,17 +148,10 @@ namespace BriraLio.Domain.UseCases {
                         cardImageBuilder.AddTextField(textFieldMapper.From(fontAttributeMapper, textField, user.Card != null && user.Card.ValidToDate.HasValue ? $"Ważna do: {user.Card.ValidToDate.Value:dd-MM-yyyy}" : ""));
                         break;
                     case TextFieldType.USER_CARD_KIND_FROM_REDUCTION:
-                        cardImageBuilder.AddTextField(textFieldMapper.From(fontAttributeMapper, textField, GetKindFromReduction(user.Card?.KindFromReduction ?? "")));
+                        cardImageBuilder.AddTextField(textFieldMapper.From(fontAttributeMapper, textField, user.Card?.KindFromReduction ?? ""));
                         break;
                 }
             }
-        }
-
-        /// <summary>
-        /// Returns its input unchanged.
-        /// </summary>
-        private string GetKindFromReduction(string KindFromReduction) {
-            return KindFromReduction;
         }
     }
 }

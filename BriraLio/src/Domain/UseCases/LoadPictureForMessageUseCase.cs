@@ -100,10 +100,7 @@ namespace BriraLio.Domain.UseCases
                 // This adds a new row and does not replace an empty one found earlier.
                 await localDatabaseRepository.GetResource().GetImageDAO().AddAsync(image);
 
-                if (image != null)
-                {
-                    return image;
-                }
+                return image;
             }
 
             return null;

@@ -56,7 +56,7 @@ namespace BriraLio.Domain.UseCases
 
             foreach (PersonGroupsItem item in personGroupsList)
             {
-                if (true == item.IsMember)
+                if (item.IsMember)
                 {
                     // Builds a comma-separated id list of members only, e.g. ids 3 and 7 give
                     // "3,7,"; an empty selection sends an empty string.

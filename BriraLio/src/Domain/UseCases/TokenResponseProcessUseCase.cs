@@ -64,7 +64,7 @@ namespace BriraLio.Domain.UseCases
 
                 // Groups arrive pipe-separated; empty entries are skipped, so "a||b|" yields
                 // topics for "a" and "b" only.
-                string[] groupsList = groups.Split('|'.ToString().ToCharArray(),
+                string[] groupsList = groups.Split(new[] { '|' },
                     StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (string group in groupsList)

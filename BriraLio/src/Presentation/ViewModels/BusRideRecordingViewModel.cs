@@ -56,7 +56,6 @@ namespace BriraLio.Presentation.ViewModels
                 }
                 else if (exception is ApiException)
                 {
-                    var apiException = exception as ApiException;
                     Crashes.TrackError(exception);
                     await Callbacks.DisplayAlert(
                         "Błąd",
@@ -99,8 +98,7 @@ namespace BriraLio.Presentation.ViewModels
                 {
                     ActiveBusRideRecording.Clear();
                 });
-                var n = DateTime.Now;
-                var minRideRegisterDate = n.AddDays(-3);
+                var minRideRegisterDate = DateTime.Now.AddDays(-3);
                 foreach (var busRideRecordingItem in BusRideRecordingList)
                 {
                     // Rides older than three days are cleared so the line shows no last ride; a

@@ -43,8 +43,6 @@ namespace BriraLio.Presentation.ViewModels
                 }
                 else if (exception is ApiException)     // API server error
                 {
-                    ApiException apiException = exception as ApiException;
-
                     Crashes.TrackError(exception);
 
                     await this.Callbacks.DisplayAlert("Błąd", "Wystąpił błąd na serwerze.\nNasi programiści pracują już nad tym.\nProsimy spróbować później.", "Zamknij");

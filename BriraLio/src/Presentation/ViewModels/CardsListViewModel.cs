@@ -53,8 +53,6 @@ namespace BriraLio.Presentation.ViewModels
                 }
                 else if (exception is ApiException)     // API server error
                 {
-                    ApiException apiException = exception as ApiException;
-
                     Crashes.TrackError(exception);
 
                     await this.Callbacks.DisplayAlert("Błąd", "Wystąpił błąd na serwerze.\nNasi programiści pracują już nad tym.\nProsimy spróbować później.", "Zamknij");
@@ -104,12 +102,10 @@ namespace BriraLio.Presentation.ViewModels
                 // of users.
                 var cardFrontImage = await useCaseFactory.CardImageGeneratorUseCase(user, BuildConfig.CARD_FRONT_IMAGE_FILE_PATH).Use();
 
-                SKBitmapImageSource userCardFrontImageSource = (SKBitmapImageSource)cardFrontImage;
-
                 var cardsListItem = new CardsListItem
                 {
                     User = user,
-                    UserCardFrontImageSource = userCardFrontImageSource,
+                    UserCardFrontImageSource = (SKBitmapImageSource)cardFrontImage,
                     CrossButtonImagePath = (user.IsLogged == true) ? "round_cross_gray.png" : "round_cross_red.png",
                     IsLogged = user.IsLogged,
                     ValidToDate = user.Card.ValidToDate

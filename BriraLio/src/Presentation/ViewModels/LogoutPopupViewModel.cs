@@ -23,7 +23,7 @@ namespace BriraLio.Presentation.ViewModels
             {
                 Crashes.TrackError(exception);
 
-                await this.Callbacks.DisplayAlert("Błąd", $"Nie można wylogować się!", "Zamknij");
+                await this.Callbacks.DisplayAlert("Błąd", "Nie można wylogować się!", "Zamknij");
             },
             async () =>
             {

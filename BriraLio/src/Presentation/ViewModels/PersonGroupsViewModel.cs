@@ -51,8 +51,6 @@ namespace BriraLio.Presentation.ViewModels
                 }
                 else if (exception is ApiException)     // API server error
                 {
-                    ApiException apiException = exception as ApiException;
-
                     Crashes.TrackError(exception);
 
                     await this.Callbacks.DisplayAlert("Błąd", "Wystąpił błąd na serwerze.\nNasi programiści pracują już nad tym.\nProsimy spróbować później.", "Zamknij");
@@ -89,7 +87,7 @@ namespace BriraLio.Presentation.ViewModels
 
             // Copying makes PersonGroupsList a separate list, so later changes to
             // ActivePersonGroups do not affect it.
-            PersonGroupsList = new List<PersonGroupsItem>(loadedList).ToList();
+            PersonGroupsList = new List<PersonGroupsItem>(loadedList);
 
             // Awaited, so the list is filled before IsEmpty is computed from it.
             await Device.InvokeOnMainThreadAsync(() =>
@@ -127,8 +125,6 @@ namespace BriraLio.Presentation.ViewModels
                 }
                 else if (exception is ApiException)     // API server error
                 {
-                    ApiException apiException = exception as ApiException;
-
                     Crashes.TrackError(exception);
 
                     await this.Callbacks.DisplayAlert("Błąd", "Wystąpił błąd na serwerze.\nNasi programiści pracują już nad tym.\nProsimy spróbować później.", "Zamknij");
@@ -151,7 +147,7 @@ namespace BriraLio.Presentation.ViewModels
         public async Task<bool> PersonGroupsChanged()
         {
             // True when at least one item's IsMember differs from the value it had when loaded.
-            return await Task.FromResult((this.ActivePersonGroups.Where(c => !(c.IsMember == c.IsMemberLoadedValue)).Count()) > 0);
+            return await Task.FromResult((this.ActivePersonGroups.Where(c => c.IsMember != c.IsMemberLoadedValue).Count()) > 0);
         }
 
         public interface IPersonGroupsCallback : IBaseCallback, IDialogable

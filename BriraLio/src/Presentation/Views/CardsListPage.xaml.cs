@@ -79,8 +79,7 @@ namespace BriraLio.Presentation.Views {
 
         public async Task AddUser() {
             // The confirmation is shown only when the view model allows another card.
-            bool bNewUserCanBeAdded = await viewModel.NewUserCanBeAdded();
-            if (bNewUserCanBeAdded) {
+            if (await viewModel.NewUserCanBeAdded()) {
                 bool answer = await DisplayAlert("Pytanie", "Chcesz dodać kartę?", "Tak", "Nie");
                 if (answer) {
                     await Application.Current.MainPage.Navigation.PushModalAsync(new WelcomePage());
@@ -113,7 +112,7 @@ namespace BriraLio.Presentation.Views {
             // changes (411.7 and 411.2 both give 411).
             if (viewModel.ScreenWidthDPI != (int)width) {
                 viewModel.ScreenWidthDPI = (int)width;
-                grGridMain.ColumnDefinitions.First().Width = (double)viewModel.ScreenWidthDPI;
+                grGridMain.ColumnDefinitions.First().Width = viewModel.ScreenWidthDPI;
             }
         }
     }

@@ -91,9 +91,7 @@ namespace BriraLio.Presentation.Views
 
         public async Task ShowWelcomePage()
         {
-            Application.Current.MainPage = new NavigationPage(new WelcomePage
-            {
-            })
+            Application.Current.MainPage = new NavigationPage(new WelcomePage())
             {
                 // The cast throws if a resource key is missing or its value is not a Color.
                 BarBackgroundColor = (Color)Application.Current.Resources["ButtonBackgroundColor"],

@@ -214,8 +214,7 @@ namespace BriraLio.Data.API.BriraLioAPI
         public async Task<SendMessageResponse> SendMessage(SendMessageArgs sendMessageArgs)
         {
             var jsonBody = JsonConvert.SerializeObject(sendMessageArgs);
-            var ret = await briraLioEndpoint.SendMessages(sendMessageArgs.Token, jsonBody);
-            return ret;
+            return await briraLioEndpoint.SendMessages(sendMessageArgs.Token, jsonBody);
         }
 
         /// <summary>
@@ -227,16 +226,13 @@ namespace BriraLio.Data.API.BriraLioAPI
             byte[] pictureBytes = sendPictureArgs.GetPictureData();
             var picture = new MemoryStream(pictureBytes);
 
-            var res = await briraLioEndpoint.SendPicture(sendPictureArgs.Token, sendPictureArgs.TypeAndFileName, sendPictureArgs.MessageTypeId, picture);
-
-            return res;
+            return await briraLioEndpoint.SendPicture(sendPictureArgs.Token, sendPictureArgs.TypeAndFileName, sendPictureArgs.MessageTypeId, picture);
         }
 
         public async Task<SendMessageResponse> SendMessagesRead(SendMessageReadArgs sendMessageReadArgs)
         {
             var jsonBody = JsonConvert.SerializeObject(sendMessageReadArgs);
-            var ret = await briraLioEndpoint.SendMessagesRead(sendMessageReadArgs.Token, jsonBody);
-            return ret;
+            return await briraLioEndpoint.SendMessagesRead(sendMessageReadArgs.Token, jsonBody);
         }
 
         public Task<PersonGroupsResponse> GetPersonGroups(PersonGroupsArgs personGroupsArgs)

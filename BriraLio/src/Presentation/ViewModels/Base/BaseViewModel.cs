@@ -149,17 +149,7 @@ namespace BriraLio.Presentation.ViewModels.Base
                 await Task.Delay(250);
 
                 if (finallyAction != null)
-                {
-                    try
-                    {
-                        if (finallyAction != null)
-                            await finallyAction();
-                    }
-                    finally
-                    {
-
-                    }
-                }
+                    await finallyAction();
 
                 IsBusy = false;
             }

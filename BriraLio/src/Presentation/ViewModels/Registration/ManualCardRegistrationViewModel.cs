@@ -131,7 +131,7 @@ namespace BriraLio.Presentation.ViewModels.Registration
                         await Callbacks.DisplayAlert("Błąd", BuildConfig.GLOBAL_MESSAGE_NO_SERVER_CONNECTION, "Zamknij");
                     }
                     //user api exception not 200 ok, because indication of error
-                    else if (exception is ApiException apiException)
+                    else if (exception is ApiException)
                     {
                         Crashes.TrackError(exception);
                         await Callbacks.DisplayAlert("Błąd", "Wystąpił błąd na serwerze.\nNasi programiści pracują już nad tym.\nProsimy spróbować później.", "Zamknij");

@@ -54,7 +54,6 @@ namespace BriraLio.Presentation.ViewModels.Registration
                     //user api exception not 200 ok, because indication of error
                     else if (exception is ApiException || exception is NullReferenceException)
                     {
-                        var apiException = exception as ApiException;
                         Crashes.TrackError(exception);
                         await Callbacks.DisplayAlert("Błąd", "Wystąpił błąd na serwerze.\nNasi programiści pracują już nad tym.\nProsimy spróbować później.", "Zamknij");
                     }

@@ -25,8 +25,7 @@ namespace BriraLio.Presentation.Views.Common
         {
             // Reference comparison: assigning the same instance again skips the rebuild.
             if (oldValue == newValue) return;
-            var entry = (LabeledDatePickerEntry)bindable;
-            Recreate(entry);
+            Recreate((LabeledDatePickerEntry)bindable);
         }
 
         private static readonly BindableProperty DatePickerEntryProperty =
@@ -40,8 +39,7 @@ namespace BriraLio.Presentation.Views.Common
         static void DatePickerEntryPropertyChange(BindableObject bindable, object oldValue, object newValue)
         {
             if (oldValue == newValue) return;
-            var entry = (LabeledDatePickerEntry)bindable;
-            Recreate(entry);
+            Recreate((LabeledDatePickerEntry)bindable);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace BriraLio.Presentation.Views.Home
 
             // The page hands itself to the view model as its callback and binds to it, so the
             // Image's BarCodeImageSource binding resolves against this view model.
-            this.BindingContext = viewModel = new BarCodePopupPageViewModel(this); ;
+            this.BindingContext = viewModel = new BarCodePopupPageViewModel(this);
             viewModel.BarCodeText = BarCodeText;
         }
 

@@ -60,8 +60,7 @@ namespace BriraLio.Presentation.Views.Home
             // address stops after the alert.
             Uri.TryCreate(url, UriKind.Absolute, out Uri uriAddress);
 
-            var current = Connectivity.NetworkAccess;
-            if (current != NetworkAccess.Internet)
+            if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
                 await DisplayAlert("Uwaga", "Podłącz się do internetu", "Zamknij");
                 // When offline, only local file URIs go on to open; any other address stops after
@@ -125,7 +124,6 @@ namespace BriraLio.Presentation.Views.Home
                 }
                 catch (Exception)
                 {
-                    ;
                 }
             }
         }

@@ -184,8 +184,7 @@ namespace BriraLio.Data.Database.Local.DAO
                 LocalDatabaseContext databaseContext = new LocalDatabaseContext(_databasePath);
                 try
                 {
-                    User user = await databaseContext.Users.Include(u => u.Token).Include(u => u.Card).Where(u => u.LoginCredential == loginCredential).FirstOrDefaultAsync();
-                    return user;
+                    return await databaseContext.Users.Include(u => u.Token).Include(u => u.Card).Where(u => u.LoginCredential == loginCredential).FirstOrDefaultAsync();
                 }
                 finally
                 {
@@ -205,8 +204,7 @@ namespace BriraLio.Data.Database.Local.DAO
                 LocalDatabaseContext databaseContext = new LocalDatabaseContext(_databasePath);
                 try
                 {
-                    User user = await databaseContext.Users.Include(u => u.Token).Include(u => u.Card).Where(u => u.Id != (exceptUserID.HasValue ? exceptUserID : -1)).FirstOrDefaultAsync();
-                    return user;
+                    return await databaseContext.Users.Include(u => u.Token).Include(u => u.Card).Where(u => u.Id != (exceptUserID.HasValue ? exceptUserID : -1)).FirstOrDefaultAsync();
                 }
                 finally
                 {

@@ -187,10 +187,7 @@ namespace BriraLio.Domain.Handlers.Generators.Card
                     }
                 }
 
-                if (font != null)
-                {
-                    paint.IsVerticalText = font.IsVerticalText;
-                }
+                paint.IsVerticalText = font.IsVerticalText;
 
                 paint.IsAntialias = true;
             }

@@ -10,7 +10,7 @@ namespace BriraLio.Presentation.Views.Common.Converters
     public class ScreenSizeConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-            (double)App.ScreenWidthDPI / System.Convert.ToDouble(parameter ?? 1, CultureInfo.InvariantCulture);
+            App.ScreenWidthDPI / System.Convert.ToDouble(parameter ?? 1, CultureInfo.InvariantCulture);
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
