@@ -25,7 +25,7 @@ namespace BriraLio.Presentation.Views.Home
             OnPropertyChanged(nameof(BindingContext));
         }
 
-        #region IBaseCallback
+        #region IDialogable
         public Task DisplayAlert(string title, string message, string cancel)
         {
             return Application.Current.MainPage.DisplayAlert(title, message, cancel);
